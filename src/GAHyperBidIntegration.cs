@@ -1,0 +1,11 @@
+using UnityEngine;
+#if (UNITY_ANDROID || UNITY_IOS)
+#pragma warning disable 0618
+#endif
+
+public class GAHyperBidIntegration: MonoBehaviour
+{
+    public static void ListenForImpressions(System.Action<string> callback)
+    {
+    }
+}

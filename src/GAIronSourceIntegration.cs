@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GAIronSourceIntegration
+{
+    /// <summary>
+    /// Empty hook: the callback is never invoked here.
+    /// </summary>
+    public static void ListenForImpressions(System.Action<string> callback)
+    {
+    }
+}

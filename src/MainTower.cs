@@ -1,0 +1,10 @@
+using Dalsaza.SpecialData;
+using Dalsaza.Tool.Upgrade;
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to BaseTower.
+/// </summary>
+public class MainTower : BaseTower
+{
+}
