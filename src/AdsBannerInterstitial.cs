@@ -1,5 +1,5 @@
 using Tapsell.Mediation;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using Dalsaza.system.Currency;
 using UnityEngine;
 

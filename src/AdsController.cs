@@ -1,10 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
-using Obmezo.system.Sound;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Currency;
-using Dalsaza.SpecialData;
-using Mediation.Show;
+using static Dalsaza.SpecialData;
 using Newtonsoft.Json;
 using Tapsell;
 using Tapsell.Mediation;

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Dalsaza.Tool;
 using Dalsaza.system.Currency;
-using Dalsaza.system.Coin2;
-using Dalsaza.system.Key;
 
 /// <summary>
 /// Holds a video button and two reward amounts set in the inspector.

@@ -1,5 +1,5 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using Dalsaza.system.Language;
 using Dalsaza.Helper.Singleton;
 using UnityEngine;

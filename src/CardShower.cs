@@ -2,7 +2,7 @@ using Dalsaza.Tool.ObjectPool;
 using RTLTMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using Dalsaza.system.Language;
 using Dalsaza.Helper.Singleton;
 

@@ -1,4 +1,4 @@
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -279,7 +279,7 @@ public class Characater : Hp
         {
             if (isEnemy)
             {
-                Dalsaza.SpecialData.StageData.Soldier sol = GameManager.timeLine.now.nowWave.stage.GetSoldier(type, isEnemy);
+                StageData.Soldier sol = GameManager.timeLine.now.nowWave.stage.GetSoldier(type, isEnemy);
                 // Enemy stats come from the current wave's stage; friendly stats come from the
                 // current stage, scaled by the card multipliers.
                 hp = sol.hp * 1;
@@ -288,7 +288,7 @@ public class Characater : Hp
             }
             else
             {
-                Dalsaza.SpecialData.StageData.Soldier sol = GameManager.timeLine.now.nowStage.GetSoldier(type, isEnemy);
+                StageData.Soldier sol = GameManager.timeLine.now.nowStage.GetSoldier(type, isEnemy);
                 hp = sol.hp * (isEnemy ? 1 : CardController.hp);
                 gun.damage = sol.damage * (isEnemy ? 1 : CardController.damage);
                 powerNeeded = (int)sol.powerNeeded;

@@ -4,15 +4,12 @@ using Dalsaza.Tool.Number;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Currency;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Dalsaza.system.Event;
 using Newtonsoft.Json;
 using System.Linq;
 using System;
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using Dalsaza.system.Language;
-using Dalsaza.SpecialData;
-using Dalsaza.GoogleSytle.Analytic;
-using Dalsaza.SpecialData.Firebase;
+using static Dalsaza.SpecialData;
 
 /// <summary>
 /// Daily missions run as a queue: only missionSelected[0] is active, it can gain progress, and it

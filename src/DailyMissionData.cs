@@ -1,6 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using Dalsaza.system.Currency;
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Castle/Mission", fileName = "Mission ")]

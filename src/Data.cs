@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using Newtonsoft.Json;
 using Dalsaza.Compress.String;
 using Dalsaza.system.Currency;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 
 /// <summary>
 /// Int and float values live in Params in memory. Save compresses them into one blob. Strings go
@@ -147,6 +147,8 @@ public class Data : MonoBehaviour
     public void Save()
     {
         print("---> Save Data");
+        // Save subscribers (achievements) write their own data before the blob is made.
+        Dalsaza.Tool.Event.EventManager.instance.CallSave();
         DataServer server = new DataServer();
         // Gem is also stored outside the blob, cast to int.
         server.gem = (int)CurrencyManager.Instance.CountCurrency(NameCurrency.Gem.ToString()).ToDouble();

@@ -1,5 +1,5 @@
 using BreakInfinity;
-using Dalsaza.SpecialData.Sound;
+using static Dalsaza.SpecialData.Sound;
 using Dalsaza.Client.Sound;
 using UnityEngine;
 using Dalsaza.Helper.Singleton;

@@ -1,6 +1,6 @@
 using Dalsaza.Tool.ObjectPool;
 using UnityEngine;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using System;
 
 /// <summary>

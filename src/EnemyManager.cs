@@ -4,12 +4,11 @@ using Dalsaza.Client.Sound;
 using Dalsaza.system.Currency;
 using Dalsaza.Tool.ObjectPool;
 using Dalsaza.system.Language;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using UnityEngine;
 using UnityEngine.Events;
 using Dalsaza.system;
 using BreakInfinity;
-using Dalsaza.system.Stat;
 
 /// <summary>
 /// Spawns enemy waves on a fixed step and counts the enemies still alive for the HUD.
@@ -177,7 +176,7 @@ public class EnemyManager : SpawnCharacter
             cashSpawn = FindEnemy(data.stage.soldiers[(int)data.waves[wave].soldier].prefab);
             Add(cashSpawn);
             // Each enemy heads to the mirrored x position on the same y.
-            cashSpawn.Born(isEnemy: isEnemy, reverse: false, _pos: _pos, _target: new Vector2(-_pos.x, _pos.y));
+            cashSpawn.Born(_isEnemy: isEnemy, _merge: false, _start: _pos, _target: new Vector2(-_pos.x, _pos.y));
 
         }
 

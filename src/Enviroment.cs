@@ -1,4 +1,4 @@
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using UnityEngine;
 
 public class Enviroment : MonoBehaviour
@@ -9,7 +9,10 @@ public class Enviroment : MonoBehaviour
    
     public void Hide()
     {
-        
+        if(baseObj != null)
+        {
+            baseObj.SetActive(false);
+        }
     }
     public void Show()
     {
@@ -34,7 +37,12 @@ public class Enviroment : MonoBehaviour
         baseObj.transform.localPosition = Vector3.zero;
     }
 
+    /// <summary>
+    /// Shows the background of the selected wave.
+    /// </summary>
     internal void Init()
     {
+        WaveEnemy wave = GameManager.timeLine.now.nowWave;
+        Show(wave.stage, wave);
     }
 }

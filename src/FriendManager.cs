@@ -1,5 +1,4 @@
 using BreakInfinity;
-using Dalsaza.system.Stat;
 using Dalsaza.Tool.ObjectPool;
 using UnityEngine;
 
@@ -38,13 +37,13 @@ public class FriendManager : SpawnCharacter
     {
         length = 3;
         pools = new ObjectPool<Characater>[length];
-        pools[0] = new ObjectPool<Characater>(GameManager.timeLine.now.nowStage.GetSoldier(WaveEnemy.Type.Soldier_01).prefab, null, 30);
+        pools[0] = new ObjectPool<Characater>(GameManager.timeLine.now.nowStage.GetSoldier(WaveEnemy.Type.Soldier_01, false).prefab, null, 30);
         pools[0].HideAll();
 
-        pools[1] = new ObjectPool<Characater>(GameManager.timeLine.now.nowStage.GetSoldier(WaveEnemy.Type.Soldier_02).prefab, null, 30);
+        pools[1] = new ObjectPool<Characater>(GameManager.timeLine.now.nowStage.GetSoldier(WaveEnemy.Type.Soldier_02, false).prefab, null, 30);
         pools[1].HideAll();
 
-        pools[2] = new ObjectPool<Characater>(GameManager.timeLine.now.nowStage.GetSoldier(WaveEnemy.Type.Soldier_03).prefab, null, 30);
+        pools[2] = new ObjectPool<Characater>(GameManager.timeLine.now.nowStage.GetSoldier(WaveEnemy.Type.Soldier_03, false).prefab, null, 30);
         indexSelect = -1;
 
         pools[2].HideAll();
@@ -130,7 +129,7 @@ public class FriendManager : SpawnCharacter
             _pos.x = transform.position.x + Random.RandomRange(rangeMakeX.x, rangeMakeX.y);
             _pos.y = Random.RandomRange(rangeMakeY.x, rangeMakeY.y);
             Add(cashSpawn);
-            cashSpawn.Born(isEnemy: isEnemy, reverse: false, _pos: _pos, _target: new Vector2(-_pos.x, _pos.y));
+            cashSpawn.Born(_isEnemy: isEnemy, _merge: false, _start: _pos, _target: new Vector2(-_pos.x, _pos.y));
             UpdatePowerShower();
 
             GameManager.Vibrate(2);
@@ -148,7 +147,7 @@ public class FriendManager : SpawnCharacter
         destoryParticle.Play(true);
         base.Dead();
         GameManager.shake.Shake();
-        GameManager.level.Lose();
+        GameManager.level.Lose(true);
     }
     public override void Hit()
     {
@@ -164,7 +163,7 @@ public class FriendManager : SpawnCharacter
     {
         // Starts three points below the first soldier's cost, clamped between zero and that cost.
         // Example: cost 5 gives 2.
-        nowPower = Mathf.Clamp((int)GameManager.timeLine.nowStage.GetSoldier(WaveEnemy.Type.Soldier_01).powerNeeded - 3, 0, (int)GameManager.timeLine.nowStage.GetSoldier(WaveEnemy.Type.Soldier_01).powerNeeded);
+        nowPower = Mathf.Clamp((int)GameManager.timeLine.nowStage.GetSoldier(WaveEnemy.Type.Soldier_01, false).powerNeeded - 3, 0, (int)GameManager.timeLine.nowStage.GetSoldier(WaveEnemy.Type.Soldier_01, false).powerNeeded);
         UpdatePowerShower();
     }
     public void CalculateEnergy()

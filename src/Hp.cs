@@ -1,6 +1,6 @@
 using UnityEngine;
 using Dalsaza.Tool.ObjectPool;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 
 [System.Serializable]
 public class Hp : MonoBehaviour, ObjectPoolInterface

@@ -1,9 +1,9 @@
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using Dalsaza.Tool.ObjectPool;
 using TMPro;
 using UnityEngine;
 using Dalsaza.Helper.Singleton;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using UnityEngine.Rendering;
 using BreakInfinity;
 

@@ -1,5 +1,3 @@
-using Dalsaza.Client.View;
-using in2D.CrystalFireParticle;
 using UnityEngine;
 
 /// <summary>

@@ -5,7 +5,7 @@ using Dalsaza;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Currency;
 using Dalsaza.system.Language;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using RTLTMPro;
 using TMPro;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Language;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using Dalsaza.Tool.ObjectPool;
 using UnityEngine;
 using UnityEngine.UI;

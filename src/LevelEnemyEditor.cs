@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using Dalsaza.Helper.Singleton;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using UnityEngine;
-using Dalsaza.Tool.VariableSaver;
 using Dalsaza.system.Currency;
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using BreakInfinity;
 using System;
 

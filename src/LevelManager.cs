@@ -4,7 +4,7 @@ using UnityEngine;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Currency;
 using Dalsaza.Client.Sound;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using Dalsaza.Tool.ObjectPool;
 using static Dalsaza.system.Currency.CurrencyManager;
 using GameAnalyticsSDK;

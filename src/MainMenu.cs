@@ -3,7 +3,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Language;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using RTLTMPro;
 
 /// <summary>

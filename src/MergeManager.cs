@@ -2,9 +2,7 @@ using BreakInfinity;
 using CandyCoded.HapticFeedback;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Dalsaza;
-using Dalsaza.Client.Analytics;
 using Dalsaza.Client.Sound;
-using Dalsaza.Helper.Interface;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Currency;
 using Dalsaza.system.Language;
@@ -16,7 +14,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Drives the merge mode: input for placing and merging friendly soldiers, saving the army,

@@ -1,4 +1,4 @@
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using UnityEngine;
 using BreakInfinity;
 /// <summary>

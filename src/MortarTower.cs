@@ -1,7 +1,5 @@
 using UnityEngine;
 using Dalsaza.Tool.ObjectPool;
-using Pathfinding;
-using DG.Tweening;
 
 /// <summary>
 /// Player-triggered mortar: after a tap inside its circle collider it waits out the reload and

@@ -1,4 +1,4 @@
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using Dalsaza.Client.Sound;
 using Dalsaza.Helper.Singleton;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 using Dalsaza.Tool.ObjectPool;
 using UnityEngine;
 

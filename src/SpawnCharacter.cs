@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using Dalsaza.Client.Sound;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.Tool.Number;
-using Dalsaza.Tool.Time;
-using Dalsaza.SpecialData;
-using Dalsaza.SpecialData.Language;
-using Dalsaza.SpecialData.Sound;
+using static Dalsaza.SpecialData;
+using static Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Sound;
 using UnityEngine;
 
 /// <summary>

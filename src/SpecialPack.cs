@@ -4,7 +4,7 @@ using Dalsaza.system.Shop;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 /// <summary>
 /// One-time purchasable pack, offered once the tutorial has reached showTou.
 /// </summary>

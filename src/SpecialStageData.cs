@@ -1,10 +1,7 @@
 using Dalsaza.Tool.Upgrade;
 using UnityEngine;
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using Dalsaza.system.Currency;
-using SimpleNiceButton;
-using Dalsaza.Helper.Effect;
-using Dalsaza.system.Analytics;
 using GameAnalyticsSDK;
 
 /// <summary>

@@ -1,6 +1,7 @@
 using Dalsaza.Tool.Upgrade;
 using UnityEngine;
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData;
 using Dalsaza.system.Currency;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;

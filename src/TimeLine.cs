@@ -1,6 +1,4 @@
-using Dalsaza.Helper.Dimalog;
 using Dalsaza.Tool.Number;
-using Dalsaza.Tool.Pool;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 using Dalsaza.Helper.Singleton;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 
 /// <summary>
 /// Runs UnityEvents depending on how the tutorial state compares with this state.

@@ -1,8 +1,8 @@
 using System;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Language;
-using Dalsaza.SpecialData;
-using Dalsaza.SpecialData.Language;
+using static Dalsaza.SpecialData;
+using static Dalsaza.SpecialData.Language;
 using RTLTMPro;
 using TMPro;
 using UnityEngine;

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using RTLTMPro;
 using Soldiers = Dalsaza.SpecialData.Language.Soldiers;
 using Dalsaza.Tool.ObjectPool;
-using Dalsaza.system.Sound;
 using Dalsaza.Tool.Upgrade;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Language;

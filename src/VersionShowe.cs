@@ -2,7 +2,7 @@ using Dalsaza.Helper.Singleton;
 using UnityEngine;
 using RTLTMPro;
 using Dalsaza.system;
-using Dalsaza.SpecialData;
+using static Dalsaza.SpecialData;
 
 /// <summary>
 /// Shows the app version on whichever text components are assigned.

@@ -1,6 +1,6 @@
 using BreakInfinity;
 using UnityEngine;
-using Dalsaza.SpecialData.Sound;
+using static Dalsaza.SpecialData.Sound;
 /// <summary>
 /// Wave entries are spawned by Type, which maps to index 0 to 2 of the stage's soldier arrays.
 /// </summary>

@@ -3,6 +3,7 @@ using TMPro;
 using RTLTMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Dalsaza.Helper.Singleton;
 
 namespace Dalsaza.system.Achievement
 {

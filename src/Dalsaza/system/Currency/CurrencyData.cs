@@ -33,6 +33,7 @@ namespace Dalsaza.system.Currency
 
             public void ShowBuy()
             {
+                noCurrency?.Invoke();
             }
             public bool ChekCount(BigDouble _count, bool _callNoCureency = true)
             {
@@ -42,7 +43,8 @@ namespace Dalsaza.system.Currency
                     return true;
                 }
 
-                ShowBuy();
+                if (_callNoCureency)
+                    ShowBuy();
 
                 return false;
             }

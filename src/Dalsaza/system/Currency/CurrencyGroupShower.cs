@@ -3,7 +3,6 @@ using Dalsaza.Tool.ObjectPool;
 using UnityEngine;
 using Dalsaza.Helper.Singleton;
 using UnityEngine.UI;
-using NO_Ads_Utilities;
 
 namespace Dalsaza.system.Currency
 {

@@ -1,5 +1,4 @@
 using System;
-using Core;
 using TMPro;
 using UnityEngine;
 using Dalsaza.Helper.Singleton;

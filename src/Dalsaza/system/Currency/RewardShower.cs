@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Core;
 using TMPro;
 using Dalsaza.Tool.ObjectPool;
 namespace Dalsaza.system.Currency

@@ -1,9 +1,8 @@
 using RTLTMPro;
 using UnityEngine;
-using SpecialData.Language;
+using static Dalsaza.SpecialData.Language;
 using Dalsaza.Helper.Singleton;
 using TMPro;
-using ArabicSupport;
 using BreakInfinity;
 
 namespace Dalsaza.system.Language

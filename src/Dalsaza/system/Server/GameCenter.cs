@@ -14,7 +14,8 @@ namespace Dalsaza.system.Server
         public static GameCenter instance;
         public static readonly int delaySend = 60;
         #region URLs
-        public static readonly string url_Main = "https://scores.example/";
+        // The GAME_SERVER_URL setting (e.g. the loopback server stand-in) overrides the address.
+        public static readonly string url_Main = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://scores.example/";
         public static readonly string url_Guest = "http://203.0.113.10:8011/auth/guest/signin";
         public static readonly string url_SendScore = "http://203.0.113.10:8011/games/score";
         public static readonly string url_Register = "https://portal.example/api/user/register";

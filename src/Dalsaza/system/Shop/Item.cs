@@ -5,13 +5,12 @@ using Dalsaza.system.Currency;
 using UnityEngine.Events;
 using GameAnalyticsSDK;
 using System;
-using ArabicSupport;
 using Dalsaza.system;
-using Core;
 using UnityEngine.UI;
 using RTLTMPro;
 using Dalsaza.Helper.Singleton;
 using Dalsaza.system.Language;
+using static Dalsaza.SpecialData;
 namespace Dalsaza.system.Shop
 {
     public class ShopManager : StateBase
@@ -28,6 +27,7 @@ namespace Dalsaza.system.Shop
         bool initMyket = false;
         public GameObject notif;
         public GameObject gameobjectActive;
+        public Tutorial showItem;
         public void Init()
         {
             for (int i = 0; i < items.Length; i++)
@@ -46,7 +46,7 @@ namespace Dalsaza.system.Shop
         public void Start()
         {
             GameAnalytics.NewDesignEvent(storeType.ToString());
-            if (Dalsaza.Helper.Singleton.Singleton<TutorialManager>.Instance.state >= TutorialManager.Status.ShowItem)
+            if (Dalsaza.Helper.Singleton.Singleton<TutorialManager>.Instance.state >= showItem)
             {
                 notif.SetActive(gameobjectActive.activeSelf);
             }

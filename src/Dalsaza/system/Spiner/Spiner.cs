@@ -89,6 +89,7 @@ namespace Dalsaza.system.Spiner
             SetInformation();
             // The timer calls Ready when it runs out, which makes the wheel spinnable again.
             timer.Init(Ready);
+            video.Init();
         }
         void LateUpdate()
         {

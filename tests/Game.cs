@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// One run of the game, as one start of the player: the host, the game and the engine stand-in are loaded into
+    /// their own load context, so statics start fresh as on a new start, while the save folder can be kept for a
+    /// restart. Commands are the host's typed commands.
+    /// </summary>
+    public sealed class Game : IDisposable
+    {
+        readonly Context context;
+        readonly object player;
+        readonly MethodInfo command;
+        public readonly string Folder;
+        readonly string serverUrl, remoteConfigs;
+
+        sealed class Context : AssemblyLoadContext
+        {
+            public Context() : base(isCollectible: true) { }
+            protected override Assembly Load(AssemblyName name)
+            {
+                var path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                return name.Name is "Host" or "Game" or "Stubs" ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        public Game(string folder = null, string serverUrl = null, string remoteConfigs = null)
+        {
+            Folder = folder ?? Directory.CreateTempSubdirectory("game").FullName;
+            this.serverUrl = serverUrl; this.remoteConfigs = remoteConfigs;
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
+            Environment.SetEnvironmentVariable("GA_REMOTE_CONFIGS", remoteConfigs);
+            context = new Context();
+            var stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
+            stubs.GetType("UnityEngine.PlayerPrefs").GetField("Folder").SetValue(null, Folder);
+            stubs.GetType("UnityEngine.Debug").GetField("Output").SetValue(null, TextWriter.Null);
+            var host = context.LoadFromAssemblyName(new AssemblyName("Host"));
+            var type = host.GetType("Host.Player");
+            player = Activator.CreateInstance(type, new object[] { null });
+            command = type.GetMethod("Command");
+            type.GetMethod("Boot").Invoke(player, null);
+        }
+
+        public string Do(string line) => (string)command.Invoke(player, new object[] { line });
+        public string Screen => Do("screen");
+
+        /// <summary>A static member of a type inside this run (e.g. the billing stand-in's test call).</summary>
+        public object Call(string type, string method, params object[] args)
+        {
+            foreach (var a in context.Assemblies)
+                if (a.GetType(type) is Type t) return t.GetMethod(method).Invoke(null, args);
+            throw new ArgumentException(type);
+        }
+        public object Static(string type, string member)
+        {
+            foreach (var a in context.Assemblies)
+                if (a.GetType(type) is Type t)
+                    return (object)t.GetField(member)?.GetValue(null) ?? t.GetProperty(member).GetValue(null);
+            throw new ArgumentException(type);
+        }
+        public int Errors => ((System.Collections.ICollection)Static("UnityEngine.Engine", "Errors")).Count;
+
+        /// <summary>Quits (saving as the game does) and starts again on the same save.</summary>
+        public Game Restart()
+        {
+            Do("quit");
+            Dispose();
+            return new Game(Folder, serverUrl, remoteConfigs);
+        }
+
+        public void Dispose() => context.Unload();
+    }
+}
