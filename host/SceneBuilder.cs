@@ -14,8 +14,8 @@ namespace Host
 {
     /// <summary>
     /// Builds scenes and prefabs as Unity deserializes them, from src/Resources: Scenes/NAME.json, Prefabs/NAME.json,
-    /// Assets/NAME.json (ScriptableObjects). An object is {name, active, pos, scale, tag, layer, components, children};
-    /// components map a type name to its field values. In a value, "@path" names a scene object (or one inside the
+    /// Assets/NAME.json (ScriptableObjects). An object is {name, active, pos, rot, scale, tag, layer, components, children};
+    /// components map a type name to its field values (or to a file under Scenes/ that holds them). In a value, "@path" names a scene object ("@path#Type" its component) (or one inside the
     /// same prefab), "&amp;Name" a prefab, "$Name" an asset, any other string a placeholder asset (sprite, clip...).
     /// Fields left empty get what Unity gives them: empty strings, arrays and lists, new [Serializable] objects, and
     /// for engine references a placeholder child named "Owner.field"; a game component field gets the scene's own
@@ -30,6 +30,7 @@ namespace Host
         readonly HashSet<(object, string)> explicitFields = new HashSet<(object, string)>();
         Dictionary<string, GameObject> paths = new Dictionary<string, GameObject>();
         List<Component> declared = new List<Component>();
+        readonly List<Component> kept = new List<Component>();
         readonly JsonSerializer json;
         int inPrefab;
 
@@ -57,9 +58,14 @@ namespace Host
             paths = new Dictionary<string, GameObject>(); declared = new List<Component>();
             var pending = new List<(Component, JObject)>();
             GameObject first = null;
-            foreach (JObject o in objects) first ??= Create(o, null, "", pending);
+            foreach (JObject o in objects)
+            {
+                var go = Create(o, null, "", pending);
+                first ??= go;
+            }
             foreach (var (c, fields) in pending) Populate(c, fields);
             foreach (var c in declared.ToList()) Fill(c, c.gameObject, c.gameObject.name, 0, true);
+            if (inPrefab == 0) kept.AddRange(declared);
             paths = savedPaths; declared = savedDeclared;
             return first;
         }
@@ -74,6 +80,7 @@ namespace Host
             paths.TryAdd(name, go);
             if (o["pos"] is JArray p) go.transform.localPosition = new Vector3((float)p[0], (float)p[1], p.Count > 2 ? (float)p[2] : 0);
             if (o["scale"] is JArray s) go.transform.localScale = new Vector3((float)s[0], (float)s[1], 1);
+            if (o["rot"] != null) go.transform.localEulerAngles = new Vector3(0, 0, (float)o["rot"]);
             if (o["tag"] != null) go.tag = (string)o["tag"];
             if (o["layer"] != null) go.layer = LayerMask.NameToLayer((string)o["layer"]);
             if (o["components"] is JObject comps)
@@ -83,6 +90,7 @@ namespace Host
                     var c = type == typeof(RectTransform) || type == typeof(Transform) ? go.transform : go.AddComponent(type);
                     declared.Add(c);
                     if (prop.Value is JObject fields) pending.Add((c, fields));
+                    else if (prop.Value.Type == JTokenType.String) pending.Add((c, JObject.Parse(File.ReadAllText(Path.Combine(root, "Scenes", (string)prop.Value)))));
                 }
             if (o["children"] is JArray children)
                 foreach (JObject child in children) Create(child, go.transform, path + "/", pending);
@@ -112,8 +120,9 @@ namespace Host
         {
             if (s.StartsWith("@"))
             {
-                if (!paths.TryGetValue(s.Substring(1), out var go)) throw new InvalidOperationException("No object " + s);
-                return As(go, type);
+                var parts = s.Substring(1).Split('#');
+                if (!paths.TryGetValue(parts[0], out var go)) throw new InvalidOperationException("No object " + s);
+                return As(go, parts.Length > 1 ? FindType(parts[1]) : type);
             }
             if (s.StartsWith("&")) return As(Prefab(s.Substring(1)), type);
             if (s.StartsWith("$")) return Asset(s.Substring(1), type);
@@ -166,6 +175,8 @@ namespace Host
                 if (t == typeof(string)) f.SetValue(obj, "");
                 else if (t.IsArray) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(t));
+                else if (typeof(Object).IsAssignableFrom(t) && f.Name == "prefab" && obj.GetType().Name.StartsWith("ObjectPool"))
+                    using (Engine.BuildingAssets()) { inPrefab++; f.SetValue(obj, Placeholder(t, new GameObject("Prefabs"), ownerName + "." + f.Name, depth)); inPrefab--; }
                 else if (typeof(Object).IsAssignableFrom(t)) f.SetValue(obj, Placeholder(t, owner, ownerName + "." + f.Name, depth));
                 else if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false))
                 {
@@ -197,9 +208,12 @@ namespace Host
 
         Object Placeholder(Type t, GameObject owner, string name, int depth)
         {
-            // A game component is the scene's own object of that type (inside a prefab: the prefab's own), else none.
-            if (t.Assembly == typeof(GameManager).Assembly && typeof(Component).IsAssignableFrom(t))
-                return declared.FirstOrDefault(c => t.IsInstanceOfType(c)) ?? (inPrefab > 0 ? null : Engine.Find<Component>(true).FirstOrDefault(c => t.IsInstanceOfType(c)));
+            // A game component is the scene's one object of that type (a manager), else a placeholder (a widget).
+            if (t.Assembly == typeof(GameManager).Assembly && typeof(Component).IsAssignableFrom(t) && inPrefab == 0)
+            {
+                var real = declared.Concat(kept).Where(c => t.IsInstanceOfType(c) && c).Distinct().ToList();
+                if (real.Count == 1) return real[0];
+            }
             if (typeof(ScriptableObject).IsAssignableFrom(t))
             {
                 var so = ScriptableObject.CreateInstance(t);

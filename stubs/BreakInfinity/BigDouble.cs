@@ -68,7 +68,6 @@ namespace BreakInfinity
         }
 
         public double ToDouble() => Small ? value : exponent > 308 ? value * double.PositiveInfinity : exponent < -330 ? 0 : value * Math.Pow(10, exponent);
-        public int ToInt() => (int)ToDouble();
 
         static BigDouble Raw(double m, long e) { var b = new BigDouble(); b.value = m; b.exponent = e; return b; }
 
@@ -177,23 +176,6 @@ namespace BreakInfinity
         public string ToString(string format) =>
             Small ? value.ToString(format, Inv) : value.ToString(format, Inv) + "e" + exponent.ToString(Inv);
 
-        // Short money text: 950, 1.5K, 2.25M, 3B, 4.1T, then 1.23e15.
-        public string FormatCash() => Cash(false);
-        // Same as FormatCash but below a thousand shows the whole part only.
-        public string FormatCashInt() => Cash(true);
-
-        string Cash(bool whole)
-        {
-            long e = Exponent;
-            if (e < 3 || !double.IsFinite(value))
-            {
-                double d = ToDouble();
-                return whole ? Math.Floor(d).ToString("0", Inv) : d.ToString("0.##", Inv);
-            }
-            if (e >= 15) return Mantissa.ToString("0.##", Inv) + "e" + e.ToString(Inv);
-            string[] suffix = { "K", "M", "B", "T" };
-            return (Mantissa * Pow10(e % 3)).ToString("0.##", Inv) + suffix[e / 3 - 1];
-        }
     }
 
     // Newtonsoft writes a BigDouble as its string ("1.5e400", "250") and reads a string or a plain number.

@@ -34,7 +34,9 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
+            // The reply is awaited here: the host's frames run in game time, faster than a network round trip.
             task ??= Task.Run(Run);
+            task.Wait();
             return new UnityWebRequestAsyncOperation(this);
         }
 
