@@ -63,7 +63,9 @@ namespace Host
                 var go = Create(o, null, "", pending);
                 first ??= go;
             }
-            foreach (var (c, fields) in pending) Populate(c, fields);
+            foreach (var (c, fields) in pending)
+                try { Populate(c, fields); }
+                catch (Exception e) { Engine.Report(new InvalidOperationException(c.name + ": " + e.Message, e)); }
             foreach (var c in declared.ToList()) Fill(c, c.gameObject, c.gameObject.name, 0, true);
             if (inPrefab == 0) kept.AddRange(declared);
             paths = savedPaths; declared = savedDeclared;
@@ -77,7 +79,7 @@ namespace Host
             if (parent != null) go.transform.SetParent(parent, false);
             string path = prefix + name;
             paths[path] = go;
-            paths.TryAdd(name, go);
+            for (int i = path.IndexOf('/'); i >= 0; i = path.IndexOf('/', i + 1)) paths.TryAdd(path.Substring(i + 1), go);
             if (o["pos"] is JArray p) go.transform.localPosition = new Vector3((float)p[0], (float)p[1], p.Count > 2 ? (float)p[2] : 0);
             if (o["scale"] is JArray s) go.transform.localScale = new Vector3((float)s[0], (float)s[1], 1);
             if (o["rot"] != null) go.transform.localEulerAngles = new Vector3(0, 0, (float)o["rot"]);
@@ -166,23 +168,29 @@ namespace Host
         void Fill(object obj, GameObject owner, string ownerName, int depth, bool top)
         {
             if (depth > 6) return;
-            foreach (var f in Engine.SerializedFields(obj.GetType()))
+            var fields = Engine.SerializedFields(obj.GetType()).ToList();
+            // A component's "root"/"panel" object is its panel: the other placeholders go inside it.
+            var panel = obj is Component ? fields.FirstOrDefault(f => f.FieldType == typeof(GameObject) && (f.Name == "root" || f.Name == "panel")) : null;
+            if (panel != null) fields.Remove(panel); else panel = null;
+            foreach (var f in panel == null ? fields : fields.Prepend(panel))
             {
-                if (explicitFields.Contains((obj, f.Name))) { Descend(f.GetValue(obj), owner, ownerName + "." + f.Name, depth); continue; }
+                var parent = panel != null && f != panel && panel.GetValue(obj) is GameObject p && p ? p : owner;
+                var name = ownerName + "." + f.Name;
+                if (explicitFields.Contains((obj, f.Name))) { Descend(f.GetValue(obj), parent, name, depth); continue; }
                 var v = f.GetValue(obj);
                 var t = f.FieldType;
-                if (v != null && !(v is Object u && !u)) { Descend(v, owner, ownerName + "." + f.Name, depth); continue; }
+                if (v != null && !(v is Object u && !u)) { Descend(v, parent, name, depth); continue; }
                 if (t == typeof(string)) f.SetValue(obj, "");
                 else if (t.IsArray) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(t));
                 else if (typeof(Object).IsAssignableFrom(t) && f.Name == "prefab" && obj.GetType().Name.StartsWith("ObjectPool"))
-                    using (Engine.BuildingAssets()) { inPrefab++; f.SetValue(obj, Placeholder(t, new GameObject("Prefabs"), ownerName + "." + f.Name, depth)); inPrefab--; }
-                else if (typeof(Object).IsAssignableFrom(t)) f.SetValue(obj, Placeholder(t, owner, ownerName + "." + f.Name, depth));
+                    using (Engine.BuildingAssets()) { inPrefab++; f.SetValue(obj, Placeholder(t, new GameObject("Prefabs"), name, 0)); inPrefab--; }
+                else if (typeof(Object).IsAssignableFrom(t)) f.SetValue(obj, Placeholder(t, parent, name, depth));
                 else if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false))
                 {
                     var inst = Activator.CreateInstance(t, true);
                     f.SetValue(obj, inst);
-                    Fill(inst, owner, ownerName + "." + f.Name, depth + 1, false);
+                    Fill(inst, parent, name, depth + 1, false);
                 }
             }
         }
@@ -208,22 +216,18 @@ namespace Host
 
         Object Placeholder(Type t, GameObject owner, string name, int depth)
         {
-            // A game component is the scene's one object of that type (a manager), else a placeholder (a widget).
-            if (t.Assembly == typeof(GameManager).Assembly && typeof(Component).IsAssignableFrom(t) && inPrefab == 0)
+            // A game component is the scene's one object of that type (a manager), else, on a component's own field,
+            // a placeholder (a widget); deeper down (data that points back at run time) it stays empty, as do assets.
+            if (t.Assembly == typeof(GameManager).Assembly && typeof(Component).IsAssignableFrom(t))
             {
-                var real = declared.Concat(kept).Where(c => t.IsInstanceOfType(c) && c).Distinct().ToList();
+                var real = inPrefab > 0 ? new List<Component>() : declared.Concat(kept).Where(c => t.IsInstanceOfType(c) && c).Distinct().ToList();
                 if (real.Count == 1) return real[0];
+                if (depth > 0) return null;
             }
-            if (typeof(ScriptableObject).IsAssignableFrom(t))
-            {
-                var so = ScriptableObject.CreateInstance(t);
-                so.name = name;
-                Fill(so, owner, name, depth + 1, false);
-                return so;
-            }
+            if (typeof(ScriptableObject).IsAssignableFrom(t)) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
-                if (owner == null) return null;
+                if (owner == null || depth > 2) return null;
                 var go = new GameObject(name);
                 go.transform.SetParent(owner.transform, false);
                 if (t == typeof(GameObject)) return go;

@@ -48,7 +48,7 @@ namespace UnityEngine.Events
             var methods = c.target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == c.method).ToArray();
             MethodInfo method;
             object[] pass;
-            if (c.argument != null)
+            if (!string.IsNullOrEmpty(c.argument))
             {
                 method = methods.FirstOrDefault(m => m.GetParameters().Length == 1);
                 pass = method == null ? null : new[] { ConvertArg(c.argument, method.GetParameters()[0].ParameterType) };
