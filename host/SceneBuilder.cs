@@ -15,7 +15,7 @@ namespace Host
     /// <summary>
     /// Builds scenes and prefabs as Unity deserializes them, from src/Resources: Scenes/NAME.json, Prefabs/NAME.json,
     /// Assets/NAME.json (ScriptableObjects). An object is {name, active, pos, rot, scale, tag, layer, components, children};
-    /// components map a type name to its field values (or to a file under Scenes/ that holds them). In a value, "@path" names a scene object ("@path#Type" its component) (or one inside the
+    /// {"include": "FILE"} stands for the objects of a file under Scenes/. Components map a type name to its field values (or to a file under Scenes/ that holds them). In a value, "@path" names a scene object ("@path#Type" its component) (or one inside the
     /// same prefab), "&amp;Name" a prefab, "$Name" an asset, any other string a placeholder asset (sprite, clip...).
     /// Fields left empty get what Unity gives them: empty strings, arrays and lists, new [Serializable] objects, and
     /// for engine references a placeholder child named "Owner.field"; a game component field gets the scene's own
@@ -58,7 +58,7 @@ namespace Host
             paths = new Dictionary<string, GameObject>(); declared = new List<Component>();
             var pending = new List<(Component, JObject)>();
             GameObject first = null;
-            foreach (JObject o in objects)
+            foreach (JObject o in objects.SelectMany(o => o["include"] is JToken inc ? (JArray)JToken.Parse(File.ReadAllText(Path.Combine(root, "Scenes", (string)inc))) : new JArray(o)))
             {
                 var go = Create(o, null, "", pending);
                 first ??= go;
@@ -168,14 +168,15 @@ namespace Host
         void Fill(object obj, GameObject owner, string ownerName, int depth, bool top)
         {
             if (depth > 6) return;
-            var fields = Engine.SerializedFields(obj.GetType()).ToList();
-            // A component's "root"/"panel" object is its panel: the other placeholders go inside it.
-            var panel = obj is Component ? fields.FirstOrDefault(f => f.FieldType == typeof(GameObject) && (f.Name == "root" || f.Name == "panel")) : null;
-            if (panel != null) fields.Remove(panel); else panel = null;
-            foreach (var f in panel == null ? fields : fields.Prepend(panel))
+            // A component's panels ("root", "panel", "...Panel", "...Obj", "..._obj" objects) sit side by side on it; the
+            // fields declared after a panel are its contents, so hiding the panel hides them.
+            GameObject panel = null;
+            foreach (var f in Engine.SerializedFields(obj.GetType()))
             {
-                var parent = panel != null && f != panel && panel.GetValue(obj) is GameObject p && p ? p : owner;
+                bool isPanel = obj is Component && f.FieldType == typeof(GameObject) && (f.Name == "root" || f.Name == "panel" || f.Name.EndsWith("Panel") || f.Name.EndsWith("Obj") || f.Name.EndsWith("_obj"));
+                var parent = isPanel || panel == null ? owner : panel;
                 var name = ownerName + "." + f.Name;
+                if (isPanel) panel = f.GetValue(obj) as GameObject;
                 if (explicitFields.Contains((obj, f.Name))) { Descend(f.GetValue(obj), parent, name, depth); continue; }
                 var v = f.GetValue(obj);
                 var t = f.FieldType;
@@ -192,6 +193,7 @@ namespace Host
                     f.SetValue(obj, inst);
                     Fill(inst, parent, name, depth + 1, false);
                 }
+                if (isPanel) panel = f.GetValue(obj) as GameObject;
             }
         }
         void Descend(object v, GameObject owner, string name, int depth)
