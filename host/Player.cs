@@ -66,7 +66,7 @@ namespace Host
                     {
                         var b = Find<Button>(a[0]);
                         if (b == null) return "no button " + a[0];
-                        if (!b.interactable) return a[0] + " is not interactable";
+                        if (!b.interactable || !b.enabled) return a[0] + " is not interactable";
                         Safely(() => b.onClick.Invoke());
                         Frames(2);
                         return "clicked " + a[0];
@@ -137,8 +137,13 @@ namespace Host
             Input.SetPointer(new Vector3(p.x, p.y, 0), down);
         }
 
-        static T Find<T>(string name) where T : Component =>
-            Engine.Objects.Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+        // "NAME#2" is the 2nd active object of that name (pool copies share their children's names).
+        static T Find<T>(string name) where T : Component
+        {
+            int k = name.LastIndexOf('#'), n = 1;
+            if (k > 0 && int.TryParse(name.Substring(k + 1), out n)) name = name.Substring(0, k); else n = 1;
+            return Engine.Objects.Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null).Skip(n - 1).FirstOrDefault();
+        }
 
         string Menu(string obj, string item)
         {
@@ -163,7 +168,7 @@ namespace Host
             {
                 foreach (var t in go.GetComponents<TMPro.TMP_Text>()) if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("text " + go.name + ": " + t.text);
                 foreach (var t in go.GetComponents<Text>()) if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("text " + go.name + ": " + t.text);
-                foreach (var b in go.GetComponents<Button>()) sb.AppendLine("button " + go.name + (b.interactable ? "" : " (off)"));
+                foreach (var b in go.GetComponents<Button>()) sb.AppendLine("button " + go.name + (b.interactable && b.enabled ? "" : " (off)"));
                 foreach (var t in go.GetComponents<Toggle>()) sb.AppendLine("toggle " + go.name + (t.isOn ? " on" : " off"));
                 if (go.GetComponent<Collider2D>() != null)
                     sb.AppendLine(FormattableString.Invariant($"object {go.name} at {go.transform.position.x:0.##} {go.transform.position.y:0.##}"));

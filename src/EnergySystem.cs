@@ -82,7 +82,7 @@ public class EnergySystem : MonoBehaviour
 
     internal void Full()
     {
-        nowHp += capecity;
+        AddHp(capecity, true);
         Init();
     }
 
@@ -94,7 +94,7 @@ public class EnergySystem : MonoBehaviour
     {
         if (full)
             return;
-        timeCash -= Time.fixedUnscaledDeltaTime;
+        timeCash -= Time.unscaledDeltaTime;
         UpdateShowerAction?.Invoke();
         // When the countdown runs out, one unit is added (clamped at capacity) and the countdown
         // restarts.

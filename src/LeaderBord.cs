@@ -201,6 +201,7 @@ public class LeaderBord : StateBase
 
     public void Start()
     {
+        username = saveUsername;
         UpdateCup(typeCup.nowValue);
         showLeaderBord_btn.onClick.RemoveAllListeners();
         showLeaderBord_btn.onClick.AddListener(ShowLB);
@@ -210,7 +211,6 @@ public class LeaderBord : StateBase
         {
             userName_Panel.Show();
         }
-        username = saveUsername;
         rankMenuShower_txt.color = Color.white;
 
         // Registered after the first UpdateCup call, so the initial rank is set without waiting

@@ -198,10 +198,10 @@ public class LevelManager : StateBase
             count = totalReward + GameManager.timeLine.now.nowStage.reward.count
         }, (bool value) =>
         {
-            MainMenu(value);
-            // The wave advances only after the player dismisses the win screen, and after the
-            // reward is credited.
+            // The wave advances only after the player dismisses the win screen, and before the
+            // battle menu saves.
             GameManager.timeLine.WinWave();
+            MainMenu(value);
 
             GameManager.rate.Show();
         }, true);

@@ -1065,7 +1065,7 @@ public class MergeManager : StateBase
             if (NowLevel(friend.characaters[i].Name).damage > friend.characaters[i].gun.damage)
             {
                 poolItemFriend.EmptyObject.Born((Vector2)friend.characaters[i].transform.position, NowLevel(friend.characaters[i].Name), false);
-                friend.characaters[i].transform.GetComponentInChildren<ItemMerge>().Hide();
+                friend.characaters[i].transform.GetComponentInChildren<ItemMerge>(true).Hide();
             }
         }
         Save();

@@ -83,6 +83,7 @@ public class TutorialManager : Singleton<TutorialManager>
                 CallUpdateAction();
             }
             Data.instance.SetInt("Tutorial", (int)state);
+            Data.instance.Save();
         }
     }
 

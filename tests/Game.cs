@@ -33,7 +33,12 @@ namespace Tests
 
         public Game(string folder = null, string serverUrl = null, string remoteConfigs = null)
         {
-            Folder = folder ?? Directory.CreateTempSubdirectory("game").FullName;
+            if (folder == null)
+            {
+                folder = Directory.CreateTempSubdirectory("game").FullName;
+                AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(folder, true);
+            }
+            Folder = folder;
             this.serverUrl = serverUrl; this.remoteConfigs = remoteConfigs;
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
             Environment.SetEnvironmentVariable("GA_REMOTE_CONFIGS", remoteConfigs);
@@ -62,8 +67,14 @@ namespace Tests
         {
             foreach (var a in context.Assemblies)
                 if (a.GetType(type) is Type t)
-                    return (object)t.GetField(member)?.GetValue(null) ?? t.GetProperty(member).GetValue(null);
+                    return (object)t.GetField(member)?.GetValue(null) ?? t.GetProperty(member, BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
             throw new ArgumentException(type);
+        }
+        /// <summary>A type inside this run, for a test's own reflection calls.</summary>
+        public Type Type(string name)
+        {
+            foreach (var a in context.Assemblies) if (a.GetType(name) is Type t) return t;
+            throw new ArgumentException(name);
         }
         public int Errors => ((System.Collections.ICollection)Static("UnityEngine.Engine", "Errors")).Count;
 

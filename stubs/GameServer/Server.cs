@@ -27,6 +27,8 @@ namespace GameServer
         readonly Dictionary<(int user, int game), string> leagues = new Dictionary<(int, int), string>();
         readonly Dictionary<int, DateTime> games = new Dictionary<int, DateTime>();
 
+        // Every request answered, as "METHOD path -> status", for tests to read.
+        public readonly List<string> Requests = new List<string>();
         public int Port { get; private set; }
         public string BaseUrl => "http://127.0.0.1:" + Port + "/";
 
@@ -68,7 +70,9 @@ namespace GameServer
             }
             catch (JsonException e) { (status, reply) = Fail(400, "Bad JSON: " + e.Message); }
             catch (Exception e) { (status, reply) = Fail(500, e.Message); }
-            Console.WriteLine(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + " -> " + status);
+            string line = ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + " -> " + status;
+            lock (gate) Requests.Add(line);
+            Console.WriteLine(line);
             byte[] bytes = Encoding.UTF8.GetBytes(reply.ToJsonString());
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "application/json";

@@ -45,7 +45,7 @@ namespace UnityEngine.Events
         static void Call(PersistentCall c, object[] args)
         {
             if (c.target == null || string.IsNullOrEmpty(c.method)) return;
-            var methods = c.target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == c.method).ToArray();
+            var methods = c.target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Where(m => m.Name == c.method).ToArray();
             MethodInfo method;
             object[] pass;
             if (!string.IsNullOrEmpty(c.argument))

@@ -12,6 +12,7 @@ namespace Dalsaza.Tool.Number
     {
         [SerializeField] protected float number;
         protected string key;
+        [NonSerialized] float? serialized;
 
         public virtual float value { get => number; set => number = value; }
         public int GetInt => (int)number;
@@ -19,7 +20,8 @@ namespace Dalsaza.Tool.Number
         public void Init(string _key)
         {
             key = _key;
-            number = Data.instance.GetFloat(key, number);
+            serialized ??= number;
+            number = Data.instance.GetFloat(key, serialized.Value);
         }
 
         /// <summary>

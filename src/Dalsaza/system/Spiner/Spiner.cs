@@ -236,6 +236,7 @@ namespace Dalsaza.system.Spiner
             // The key uses the object's name, so two wheels with different names keep separate
             // saved states.
             Data.instance.SetInt("SpinState" + this.name, (int)state);
+            Data.instance.Save();
             SetInformation();
         }
 

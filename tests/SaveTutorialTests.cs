@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    public class SaveTutorialTests
+    {
+        static string[] Counters(string screen) => screen.Split('\n').Where(l => l.Contains("_counter.shower_Txt")).ToArray();
+
+        /// <summary>The int/float blob the game keeps in PlayerPrefs "Data", decompressed by the game's own compressor.</summary>
+        static string Blob(Game game)
+        {
+            var prefs = JObject.Parse(File.ReadAllText(Path.Combine(game.Folder, "playerprefs.json")));
+            var data = JObject.Parse((string)prefs["Data"]);
+            return (string)game.Call("Dalsaza.Compress.String.StringCompressor", "DecompressString", (string)data["saveData"]);
+        }
+
+        [Fact]
+        public void Progress_is_kept_over_a_restart()
+        {
+            var game = new Game();
+            game.Do("click Tut_Start.next_btn");
+            game.Do("type SubmitUserName.userName_If Ali");
+            game.Do("click SubmitUserName.submit_btn");
+            game.Do("click Spiner_btn.spiner_btn");
+            game.Do("click Spiner.spin_btn");
+            game.Do("wait 5");
+            game.Do("click Spiner.hide_btn");
+            game.Do("click MergePanel.make_btn");
+            var at = Regex.Match(game.Screen, @"object Friend at (\S+) (\S+)");
+            game.Do($"drag {at.Groups[1]} {at.Groups[2]} -1 -2.5");
+            for (int i = 0; i < 2; i++)
+                foreach (var c in new[] { "click MergePanel.play_btn", "wait 3", "click MergePanel.back_btn" }) game.Do(c);
+            game.Do("click Convert_btn");
+            game.Do("wait 8");
+            var before = game.Screen;
+            Assert.Matches(@"text EnergyTimer\.timer_txt: \d\d:\d\d", before);
+            game = game.Restart();
+            var after = game.Screen;
+            Assert.Equal(6, Counters(after).Length);
+            Assert.Equal(Counters(before), Counters(after));
+            Assert.Contains("object Friend at -1 -2.5", after);
+            Assert.Contains("text MergePanel.capecity_txt: 1/16", after);
+            Assert.DoesNotContain("Tut_Start.next_btn", after);
+            Assert.Contains("\"Tutorial\",\"value\":\"5\"", Blob(game));
+            Assert.Matches(@"text Spiner_btn\.timer_txt: \d\d:\d\d", after);
+            Assert.Matches(@"text EnergyTimer\.timer_txt: \d\d:\d\d", after);
+            Assert.Equal(0, game.Errors);
+            game.Dispose();
+        }
+
+        [Fact]
+        public void A_tutorial_step_is_refused_out_of_order_and_an_accepted_one_is_kept()
+        {
+            var game = new Game();
+            Assert.Contains("button Tut_Start.next_btn", game.Screen);
+            game.Do("click MergePanel.make_btn");
+            Assert.Contains("button Tut_Start.next_btn", game.Screen);
+            game.Do("click Tut_Start.next_btn");
+            Assert.DoesNotContain("Tut_Start.next_btn", game.Screen);
+            game = game.Restart();
+            Assert.DoesNotContain("Tut_Start.next_btn", game.Screen);
+            Assert.Contains("\"Tutorial\",\"value\":\"1\"", Blob(game));
+            game.Dispose();
+        }
+
+        [Fact]
+        public void A_word_is_looked_up_by_its_key()
+        {
+            var game = new Game();
+            Assert.Contains("text Tut_Start.label.text: Continue", game.Screen);
+            game.Dispose();
+        }
+
+        [Fact]
+        public void A_sound_plays_by_id_loops_and_is_silent_when_muted()
+        {
+            var game = new Game();
+            object sound = game.Static("Dalsaza.Client.Sound.SoundController", "Instance");
+            var sources = (System.Collections.IList)sound.GetType().GetField("sources", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sound);
+            List<dynamic> Ambient() => sources.Cast<dynamic>().Where(s => s.clip.name == "Sfx_Ambient_1_5" && s.isPlaying).ToList();
+            game.Do("click Battle_btn");
+            game.Do("click MainMenu.start_btn");
+            game.Do("wait 3");
+            var playing = Ambient();
+            Assert.Single(playing);
+            Assert.True(playing[0].loop);
+            Assert.False(playing[0].mute);
+            game.Do("click HUD.pause_btn");
+            game.Do("click HUD.mainMenu_btn");
+            game.Do("click MainMenu.setting_btn");
+            game.Do("toggle SettingPage.sound_toggle off");
+            playing = Ambient();
+            Assert.Single(playing);
+            Assert.True(playing[0].mute);
+            game.Dispose();
+        }
+
+        [Fact]
+        public void A_reward_flies_into_its_header_counter_and_the_other_screens_run_clean()
+        {
+            var game = new Game();
+            var before = game.Screen;
+            Assert.Contains("text Version.version_txt: 1.0", before);
+            game.Do("click Spiner_btn.spiner_btn");
+            game.Do("click Spiner.spin_btn");
+            game.Do("wait 4.5");
+            var flying = game.Screen;
+            Assert.Contains("text UiRewardShower.pool.prefab.count_txt: ", flying);
+            Assert.Equal(Counters(before), Counters(flying));
+            game.Do("wait 9");
+            var landed = game.Screen;
+            Assert.DoesNotContain("UiRewardShower.pool.prefab", landed);
+            Assert.Single(Counters(landed).Except(Counters(before)));
+            Assert.Equal(0, game.Errors);
+            game.Dispose();
+        }
+
+        [Fact]
+        public void Conversion_pays_one_currency_and_credits_another_only_when_affordable()
+        {
+            var game = new Game();
+            for (int i = 0; i < 6; i++) game.Do("click Convert_btn");
+            game.Do("wait 3");
+            var screen = game.Screen;
+            Assert.Contains("text Gem_counter.shower_Txt: 0", screen);
+            Assert.Contains("text Coin_counter.shower_Txt: 1K", screen);
+            Assert.Equal(0, game.Errors);
+            game.Dispose();
+        }
+    }
+}
