@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -16,6 +17,18 @@ namespace Tests
         static string Factors(string s) => Line(s, "CardController.hp_txt") + Line(s, "CardController.damage_txt");
         // Seconds left in an "ss:mm" countdown label.
         static int Left(string line) => int.Parse(line[^5..^3]) + 60 * int.Parse(line[^2..]);
+
+        // A fresh save whose "Data" blob holds these int/float keys (gzip + base64, as the game's compressor writes it).
+        static Game Seed(string blob)
+        {
+            var dir = Directory.CreateTempSubdirectory("game").FullName;
+            AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(dir, true);
+            var gz = new MemoryStream();
+            using (var z = new GZipStream(gz, CompressionMode.Compress)) z.Write(System.Text.Encoding.UTF8.GetBytes(blob));
+            File.WriteAllText(Path.Combine(dir, "playerprefs.json"), JsonConvert.SerializeObject(new
+                { Data = JsonConvert.SerializeObject(new { saveData = Convert.ToBase64String(gz.ToArray()) }) }));
+            return new Game(dir);
+        }
 
         // Quits, moves a saved time back (as if time passed while closed) and starts again.
         static Game RestartLater(Game g, string key, int seconds)
@@ -145,6 +158,23 @@ namespace Tests
             game = game.Restart();
             Assert.Contains("text AchievementUI.poolUi.prefab.value_txt: 25/10", game.Screen);
             Assert.Equal(0, game.Errors);
+            game.Dispose();
+        }
+
+        [Fact]
+        public void Last_stage_after_the_last_wave_travels_to_the_next_timeline()
+        {
+            var game = Seed("[{\"key\":\"Stage_0\",\"value\":\"1\"},{\"key\":\"EndWave_0__1\",\"value\":\"1\"}]");
+            var s = Run(game, "click Battle_btn", "click Upgrade_btn", "click Upgrade.evolation_btn", "click Upgrade.nextTimeline_btn", "wait 2");
+            Assert.Contains("text Coin_counter.shower_Txt: 0", s);     // pays the balance
+            for (int i = 0; i < 2; i++)      // there and after a restart
+            {
+                if (i == 1) game = game.Restart();
+                s = Run(game, "click Battle_btn", "click Upgrade_btn", "click Upgrade.showInfo_btn");
+                Assert.Contains("text StageInfo_1.name_txt: T02 S01", s);
+                Assert.Contains("text UnlockItem.priceShower.count_Txt: 400", s);   // timeline 2's soldiers
+                Assert.Equal(0, game.Errors);
+            }
             game.Dispose();
         }
     }
