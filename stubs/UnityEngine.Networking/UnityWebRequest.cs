@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Networking web requests: real HTTP through HttpClient on a worker thread, polled by coroutines.
+// Stand-in for Unity's UnityEngine.Networking web requests: real HTTP through HttpClient, awaited inside SendWebRequest.
 using System;
 using System.Collections.Generic;
 using System.IO;
