@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using Dalsaza.Compress.String;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -13,20 +11,17 @@ namespace Tests
         // A game started on a save: plain PlayerPrefs plus the "Data" blob's int/float keys.
         static Game Seed(object blob, object prefs = null)
         {
-            var dir = Directory.CreateTempSubdirectory("game").FullName;
-            AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(dir, true);
             var p = prefs == null ? new JObject() : JObject.FromObject(prefs);
             var keys = JObject.FromObject(blob).Properties().Select(x => new { key = x.Name, value = x.Value.ToString() });
-            p["Data"] = JsonConvert.SerializeObject(new { saveData = StringCompressor.CompressString(JsonConvert.SerializeObject(keys)) });
-            File.WriteAllText(Path.Combine(dir, "playerprefs.json"), p.ToString());
-            return new Game(dir);
+            p["Data"] = Game.Blob(JsonConvert.SerializeObject(keys));
+            return Game.Seeded(p);
         }
         static string Missions(params (string name, int now, int cap)[] m) =>
             JsonConvert.SerializeObject(m.Select(x => new { name = x.name, title = x.name, now = x.now, capecity = x.cap }));
         static string[] Lines(Game g) => g.Screen.Split('\n');
         static double Cur(Game g, string n)
         {
-            var p = JObject.Parse(File.ReadAllText(Path.Combine(g.Folder, "playerprefs.json")));
+            var p = g.Prefs;
             return Math.Round((double)p["currencyMantissa_" + n] * Math.Pow(10, (double)p["currencyExponen_" + n]));
         }
         // Taps the first card every 3 s until the screen shows `until`.
@@ -151,7 +146,7 @@ namespace Tests
             Assert.Contains("text DailyMissionShower.countDone_txt: 1/3", Lines(game));
             Assert.Matches(@"DailyMissionShower\.name_txt: .* 0/\d+", game.Screen);
             game.Do("quit");
-            var saved = JArray.Parse((string)JObject.Parse(File.ReadAllText(Path.Combine(game.Folder, "playerprefs.json")))["DailyMissions"]);
+            var saved = JArray.Parse((string)game.Prefs["DailyMissions"]);
             Assert.Equal(3, saved.Count);
             Assert.All(saved, m => Assert.Equal(0, (int)m["now"]));
         }

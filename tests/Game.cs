@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
+using Dalsaza.Compress.String;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -33,12 +36,7 @@ namespace Tests
 
         public Game(string folder = null, string serverUrl = null, string remoteConfigs = null)
         {
-            if (folder == null)
-            {
-                folder = Directory.CreateTempSubdirectory("game").FullName;
-                AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(folder, true);
-            }
-            Folder = folder;
+            Folder = folder ?? NewFolder();
             this.serverUrl = serverUrl; this.remoteConfigs = remoteConfigs;
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
             Environment.SetEnvironmentVariable("GA_REMOTE_CONFIGS", remoteConfigs);
@@ -87,5 +85,25 @@ namespace Tests
         }
 
         public void Dispose() => context.Unload();
+
+        static string NewFolder()
+        {
+            var folder = Directory.CreateTempSubdirectory("game").FullName;
+            AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(folder, true);
+            return folder;
+        }
+
+        /// <summary>A game started on a save holding these PlayerPrefs.</summary>
+        public static Game Seeded(object prefs)
+        {
+            var folder = NewFolder();
+            File.WriteAllText(Path.Combine(folder, "playerprefs.json"), JObject.FromObject(prefs).ToString());
+            return new Game(folder);
+        }
+        /// <summary>The PlayerPrefs "Data" value holding these int/float keys (a JSON list of {key, value}), compressed
+        /// by the game's own compressor.</summary>
+        public static string Blob(string keys) => JsonConvert.SerializeObject(new { saveData = StringCompressor.CompressString(keys) });
+        public string PrefsText => File.ReadAllText(Path.Combine(Folder, "playerprefs.json"));
+        public JObject Prefs => JObject.Parse(PrefsText);
     }
 }

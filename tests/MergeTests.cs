@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -13,21 +11,12 @@ namespace Tests
     {
         const int Sword1 = 2039, Sword2 = 2042, Sword3 = 2045, Sword6 = 2054;
 
-        // A game started on a save holding these PlayerPrefs.
-        static Game Seed(object prefs)
-        {
-            var dir = Directory.CreateTempSubdirectory("game").FullName;
-            AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(dir, true);
-            File.WriteAllText(Path.Combine(dir, "playerprefs.json"), JsonConvert.SerializeObject(prefs));
-            return new Game(dir);
-        }
         // The saved army "Merge_01" on a grid from (-2.2,-0.8), 0.45 apart in x, 0.7 in y.
         static string Army(params int[] names) => JsonConvert.SerializeObject(names.Select((n, i) =>
             new { name = n, pos = new { x = -2.2 + 0.45 * (i % 4), y = -0.8 - 0.7 * (i / 4) } }));
-        static JObject Prefs(Game g) => JObject.Parse(File.ReadAllText(Path.Combine(g.Folder, "playerprefs.json")));
-        static int[] Saved(Game g) => JArray.Parse((string)Prefs(g)["Merge_01"]).Select(s => (int)s["name"]).OrderBy(n => n).ToArray();
+        static int[] Saved(Game g) => JArray.Parse((string)g.Prefs["Merge_01"]).Select(s => (int)s["name"]).OrderBy(n => n).ToArray();
         static double[] Cur(Game g, params string[] names) => names.Select(n => Math.Round(
-            (double)Prefs(g)["currencyMantissa_" + n] * Math.Pow(10, (double)Prefs(g)["currencyExponen_" + n]), 6)).ToArray();
+            (double)g.Prefs["currencyMantissa_" + n] * Math.Pow(10, (double)g.Prefs["currencyExponen_" + n]), 6)).ToArray();
         static int Ads(Game g, string kind) => ((IEnumerable)g.Static("Tapsell.Mediation.Tapsell", "Shown")).Cast<string>().Count(a => a.StartsWith(kind));
         static void Fight(Game g, int seconds)
         {
@@ -40,7 +29,7 @@ namespace Tests
         [Fact]
         public void Buy_pays_and_places_a_soldier_until_too_poor()
         {
-            var g = Seed(new { currencyMantissa_Gem = "5", currencyExponen_Gem = "0" });
+            var g = Game.Seeded(new { currencyMantissa_Gem = "5", currencyExponen_Gem = "0" });
             Assert.DoesNotContain("MergeNewShower.title_txt", g.Screen);
             g.Do("click MergePanel.make_btn");
             var s = g.Screen;
@@ -54,7 +43,7 @@ namespace Tests
         [Fact]
         public void Full_army_refuses_and_pays_nothing()
         {
-            var g = Seed(new { Merge_01 = Army(Enumerable.Repeat(Sword1, 16).ToArray()) });
+            var g = Game.Seeded(new { Merge_01 = Army(Enumerable.Repeat(Sword1, 16).ToArray()) });
             g.Do("click MergePanel.make_btn");
             Assert.Contains("capecity_txt: 16/16", g.Screen);
             Assert.Equal(new[] { 50.0 }, Cur(g, "Gem"));
@@ -63,7 +52,7 @@ namespace Tests
         [Fact]
         public void Weighted_category_pick_stays_in_range()
         {
-            var g = Seed(new { currencyMantissa_Gem = "1", currencyExponen_Gem = "3" });
+            var g = Game.Seeded(new { currencyMantissa_Gem = "1", currencyExponen_Gem = "3" });
             for (int i = 0; i < 16; i++) g.Do("click MergePanel.make_btn");
             Assert.Contains("capecity_txt: 16/16", g.Screen);
             Assert.All(Saved(g), n => Assert.InRange(n, Sword1, Sword1 + 2));
@@ -73,7 +62,7 @@ namespace Tests
         [Fact]
         public void Drag_merges_equal_soldiers_moves_and_keeps_the_last_tier()
         {
-            var g = Seed(new { Merge_01 = Army(Sword1, Sword1, Sword6, Sword6) });
+            var g = Game.Seeded(new { Merge_01 = Army(Sword1, Sword1, Sword6, Sword6) });
             g.Do("drag -2.2 -0.8 -1.75 -0.8");
             Assert.Contains("capecity_txt: 3/16", g.Screen);
             Assert.Contains("MergeNewShower.title_txt: T03 S02 S1", g.Screen);
@@ -88,7 +77,7 @@ namespace Tests
         [Fact]
         public void Upgrade_raises_the_tier_and_closing_replaces_lower_soldiers()
         {
-            var g = Seed(new { Merge_01 = Army(Sword1, Sword3) });
+            var g = Game.Seeded(new { Merge_01 = Army(Sword1, Sword3) });
             g.Do("click MainMenu.upgrade_btn");
             Assert.Contains("MergeUpgrade_Cannon.price.count_Txt: 100", g.Screen);
             g.Do("click MergeUpgrade_Sword.upgrade_btn");
@@ -102,7 +91,7 @@ namespace Tests
         [Fact]
         public void Play_pays_energy_shows_the_match_and_opens_the_energy_page_when_short()
         {
-            var g = Seed(new { currencyMantissa_Energy = "9", currencyExponen_Energy = "0" });
+            var g = Game.Seeded(new { currencyMantissa_Energy = "9", currencyExponen_Energy = "0" });
             g.Do("click MergePanel.play_btn"); g.Do("wait 2");
             var s = g.Screen;
             Assert.Contains("MergePanel.cupEnemy_txt: 20", s);
@@ -117,7 +106,7 @@ namespace Tests
         [Fact]
         public void Change_enemy_pays_and_rolls_a_new_army_while_affordable()
         {
-            var g = Seed(new { currencyMantissa_Merge_Currency = "1.5", currencyExponen_Merge_Currency = "1" });
+            var g = Game.Seeded(new { currencyMantissa_Merge_Currency = "1.5", currencyExponen_Merge_Currency = "1" });
             g.Do("click MergePanel.play_btn"); g.Do("wait 2");
             for (int i = 0; i < 2; i++)
             {
@@ -130,7 +119,7 @@ namespace Tests
         [Fact]
         public void Won_fight_claimed_with_X2_credits_rewards_and_the_video()
         {
-            var g = Seed(new { Merge_01 = Army(Sword3, Sword3, Sword3, Sword3, Sword3) });
+            var g = Game.Seeded(new { Merge_01 = Army(Sword3, Sword3, Sword3, Sword3, Sword3) });
             Fight(g, 12);
             var s = g.Screen;
             Assert.Contains("button Win.mainMenu_btn", s);
@@ -149,10 +138,8 @@ namespace Tests
         public void Lost_fight_claims_the_lose_reward_and_every_second_claim_shows_an_interstitial()
         {
             // Tutorial at its end (past Three_GameOver, when interstitials start); 1000 cups make a strong enemy.
-            var gz = new MemoryStream();
-            using (var z = new GZipStream(gz, CompressionMode.Compress)) z.Write("[{\"key\":\"Tutorial\",\"value\":\"16\"}]"u8);
-            var g = Seed(new { Level_Stater = 5, currencyMantissa_Cup = "1", currencyExponen_Cup = "3", Merge_01 = Army(Sword1),
-                Data = JsonConvert.SerializeObject(new { saveData = Convert.ToBase64String(gz.ToArray()) }) });
+            var g = Game.Seeded(new { Level_Stater = 5, currencyMantissa_Cup = "1", currencyExponen_Cup = "3", Merge_01 = Army(Sword1),
+                Data = Game.Blob("[{\"key\":\"Tutorial\",\"value\":\"16\"}]") });
             for (int i = 1; i <= 2; i++)
             {
                 Fight(g, 15);

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -11,30 +10,17 @@ namespace Tests
     public class ProgressionTests
     {
         static string Run(Game g, params string[] commands) { foreach (var c in commands) g.Do(c); return g.Screen; }
-        static JObject Prefs(Game g) => JObject.Parse(File.ReadAllText(Path.Combine(g.Folder, "playerprefs.json")));
-        static string Money(Game g) => string.Join(",", Prefs(g).Properties().Where(p => p.Name.StartsWith("currency")).Select(p => p.Value));
+        static string Money(Game g) => string.Join(",", g.Prefs.Properties().Where(p => p.Name.StartsWith("currency")).Select(p => p.Value));
         static string Line(string screen, string name) => screen.Split('\n').FirstOrDefault(l => l.StartsWith("text " + name + ": "));
         static string Factors(string s) => Line(s, "CardController.hp_txt") + Line(s, "CardController.damage_txt");
         // Seconds left in an "ss:mm" countdown label.
         static int Left(string line) => int.Parse(line[^5..^3]) + 60 * int.Parse(line[^2..]);
 
-        // A fresh save whose "Data" blob holds these int/float keys (gzip + base64, as the game's compressor writes it).
-        static Game Seed(string blob)
-        {
-            var dir = Directory.CreateTempSubdirectory("game").FullName;
-            AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(dir, true);
-            var gz = new MemoryStream();
-            using (var z = new GZipStream(gz, CompressionMode.Compress)) z.Write(System.Text.Encoding.UTF8.GetBytes(blob));
-            File.WriteAllText(Path.Combine(dir, "playerprefs.json"), JsonConvert.SerializeObject(new
-                { Data = JsonConvert.SerializeObject(new { saveData = Convert.ToBase64String(gz.ToArray()) }) }));
-            return new Game(dir);
-        }
-
         // Quits, moves a saved time back (as if time passed while closed) and starts again.
         static Game RestartLater(Game g, string key, int seconds)
         {
             g.Do("quit"); g.Dispose();
-            var prefs = Prefs(g);
+            var prefs = g.Prefs;
             prefs[key] = JsonConvert.SerializeObject(JsonConvert.DeserializeObject<DateTime>((string)prefs[key]).AddSeconds(-seconds));
             File.WriteAllText(Path.Combine(g.Folder, "playerprefs.json"), prefs.ToString());
             return new Game(g.Folder);
@@ -164,7 +150,7 @@ namespace Tests
         [Fact]
         public void Last_stage_after_the_last_wave_travels_to_the_next_timeline()
         {
-            var game = Seed("[{\"key\":\"Stage_0\",\"value\":\"1\"},{\"key\":\"EndWave_0__1\",\"value\":\"1\"}]");
+            var game = Game.Seeded(new { Data = Game.Blob("[{\"key\":\"Stage_0\",\"value\":\"1\"},{\"key\":\"EndWave_0__1\",\"value\":\"1\"}]") });
             var s = Run(game, "click Battle_btn", "click Upgrade_btn", "click Upgrade.evolation_btn", "click Upgrade.nextTimeline_btn", "wait 2");
             Assert.Contains("text Coin_counter.shower_Txt: 0", s);     // pays the balance
             for (int i = 0; i < 2; i++)      // there and after a restart

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -14,8 +13,7 @@ namespace Tests
         /// <summary>The int/float blob the game keeps in PlayerPrefs "Data", decompressed by the game's own compressor.</summary>
         static string Blob(Game game)
         {
-            var prefs = JObject.Parse(File.ReadAllText(Path.Combine(game.Folder, "playerprefs.json")));
-            var data = JObject.Parse((string)prefs["Data"]);
+            var data = JObject.Parse((string)game.Prefs["Data"]);
             return (string)game.Call("Dalsaza.Compress.String.StringCompressor", "DecompressString", (string)data["saveData"]);
         }
 

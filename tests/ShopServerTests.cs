@@ -6,7 +6,6 @@ using Xunit;
 namespace Tests;
 public class ShopServerTests
 {
-    static string Prefs(Game g) => File.ReadAllText(Path.Combine(g.Folder, "playerprefs.json"));
     static bool Pay(Game g, string id) => (bool)g.Call("MyketPlugin.MyketIAB", "MarkPaidForTest", id);
 
     // What the Android and URL stand-ins print while the commands run.
@@ -102,7 +101,7 @@ public class ShopServerTests
     {
         var server = new GameServer.Server(); server.Start(0);
         var game = new Game(serverUrl: server.BaseUrl);
-        Assert.Matches("\"ldknawoin_159\": \"[0-9a-f]{32}\"", Prefs(game));
+        Assert.Matches("\"ldknawoin_159\": \"[0-9a-f]{32}\"", game.PrefsText);
         game = game.Restart();
         Assert.Single(server.Requests, r => r.StartsWith("POST /auth/login/guest -> 200"));
         game.Dispose(); server.Stop();
@@ -115,12 +114,12 @@ public class ShopServerTests
         var game = new Game(serverUrl: server.BaseUrl);
         game.Do("menu GameCenter Show Leader Bord");
         Assert.Contains("text MergePanel.capecity_txt: 0/16", game.Screen);
-        Assert.DoesNotContain("ldknawoin_159", Prefs(game));
+        Assert.DoesNotContain("ldknawoin_159", game.PrefsText);
         Assert.Equal(0, game.Errors);
         game.Do("quit"); game.Dispose();
         server = new GameServer.Server(); server.Start(0);
         game = new Game(game.Folder, server.BaseUrl);
-        Assert.Contains("ldknawoin_159", Prefs(game));
+        Assert.Contains("ldknawoin_159", game.PrefsText);
         game.Dispose(); server.Stop();
     }
 
