@@ -66,7 +66,7 @@ namespace Host
                     {
                         var b = Find<Button>(a[0]);
                         if (b == null) return "no button " + a[0];
-                        if (!b.interactable || !b.enabled) return a[0] + " is not interactable";
+                        if (!Usable(b)) return a[0] + " is not interactable";
                         Safely(() => b.onClick.Invoke());
                         Frames(2);
                         return "clicked " + a[0];
@@ -125,6 +125,9 @@ namespace Host
             }
         }
 
+        /// <summary>A button takes a press when it is interactable and its component is enabled, as in Unity.</summary>
+        static bool Usable(Button b) => b.interactable && b.enabled;
+
         static void Safely(Action a)
         {
             try { a(); } catch (Exception e) { Engine.Report(e); }
@@ -168,7 +171,7 @@ namespace Host
             {
                 foreach (var t in go.GetComponents<TMPro.TMP_Text>()) if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("text " + go.name + ": " + t.text);
                 foreach (var t in go.GetComponents<Text>()) if (!string.IsNullOrEmpty(t.text)) sb.AppendLine("text " + go.name + ": " + t.text);
-                foreach (var b in go.GetComponents<Button>()) sb.AppendLine("button " + go.name + (b.interactable && b.enabled ? "" : " (off)"));
+                foreach (var b in go.GetComponents<Button>()) sb.AppendLine("button " + go.name + (Usable(b) ? "" : " (off)"));
                 foreach (var t in go.GetComponents<Toggle>()) sb.AppendLine("toggle " + go.name + (t.isOn ? " on" : " off"));
                 if (go.GetComponent<Collider2D>() != null)
                     sb.AppendLine(FormattableString.Invariant($"object {go.name} at {go.transform.position.x:0.##} {go.transform.position.y:0.##}"));

@@ -27,6 +27,7 @@ namespace Host
         readonly Assembly[] assemblies = { typeof(GameManager).Assembly, typeof(Object).Assembly };
         readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
+        readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         readonly HashSet<(object, string)> explicitFields = new HashSet<(object, string)>();
         Dictionary<string, GameObject> paths = new Dictionary<string, GameObject>();
         List<Component> declared = new List<Component>();
@@ -66,7 +67,7 @@ namespace Host
             foreach (var (c, fields) in pending)
                 try { Populate(c, fields); }
                 catch (Exception e) { Engine.Report(new InvalidOperationException(c.name + ": " + e.Message, e)); }
-            foreach (var c in declared.ToList()) Fill(c, c.gameObject, c.gameObject.name, 0, true);
+            foreach (var c in declared.ToList()) Fill(c, c.gameObject, c.gameObject.name, 0);
             if (inPrefab == 0) kept.AddRange(declared);
             paths = savedPaths; declared = savedDeclared;
             return first;
@@ -89,7 +90,7 @@ namespace Host
                 foreach (var prop in comps.Properties())
                 {
                     var type = FindType(prop.Name);
-                    var c = type == typeof(RectTransform) || type == typeof(Transform) ? go.transform : go.AddComponent(type);
+                    var c = type == typeof(Transform) ? go.transform : go.AddComponent(type);
                     declared.Add(c);
                     if (prop.Value is JObject fields) pending.Add((c, fields));
                     else if (prop.Value.Type == JTokenType.String) pending.Add((c, JObject.Parse(File.ReadAllText(Path.Combine(root, "Scenes", (string)prop.Value)))));
@@ -109,10 +110,11 @@ namespace Host
 
         public Type FindType(string name)
         {
+            if (types.TryGetValue(name, out var known)) return known;
             foreach (var a in assemblies)
             {
                 var t = a.GetType(name) ?? a.GetTypes().FirstOrDefault(x => x.Name == name || x.FullName.Replace('+', '.') == name);
-                if (t != null) return t;
+                if (t != null) return types[name] = t;
             }
             throw new InvalidOperationException("Unknown type " + name);
         }
@@ -142,14 +144,19 @@ namespace Host
         public GameObject Prefab(string name)
         {
             if (prefabs.TryGetValue(name, out var go)) return go;
+            var doc = JObject.Parse(File.ReadAllText(Path.Combine(root, "Prefabs", name + ".json")));
+            return prefabs[name] = AsPrefab(() => BuildTree(new JArray(doc)));
+        }
+
+        /// <summary>Builds outside the scene: the objects are assets and wire only to their own parts.</summary>
+        T AsPrefab<T>(Func<T> build)
+        {
             using (Engine.BuildingAssets())
             {
                 inPrefab++;
-                var doc = JObject.Parse(File.ReadAllText(Path.Combine(root, "Prefabs", name + ".json")));
-                prefabs[name] = go = BuildTree(new JArray(doc));
-                inPrefab--;
+                try { return build(); }
+                finally { inPrefab--; }
             }
-            return go;
         }
 
         public ScriptableObject Asset(string name, Type type)
@@ -160,12 +167,12 @@ namespace Host
             so.name = name;
             assets[name] = so;
             if (doc["fields"] is JObject fields) Populate(so, fields);
-            Fill(so, null, name, 0, true);
+            Fill(so, null, name, 0);
             return so;
         }
 
         // ---- what Unity's deserialization leaves in empty fields ----
-        void Fill(object obj, GameObject owner, string ownerName, int depth, bool top)
+        void Fill(object obj, GameObject owner, string ownerName, int depth)
         {
             if (depth > 6) return;
             // A component's panels ("root", "panel", "...Panel", "...Obj", "..._obj" objects) sit side by side on it; the
@@ -176,22 +183,20 @@ namespace Host
                 bool isPanel = obj is Component && f.FieldType == typeof(GameObject) && (f.Name == "root" || f.Name == "panel" || f.Name.EndsWith("Panel") || f.Name.EndsWith("Obj") || f.Name.EndsWith("_obj"));
                 var parent = isPanel || panel == null ? owner : panel;
                 var name = ownerName + "." + f.Name;
-                if (isPanel) panel = f.GetValue(obj) as GameObject;
-                if (explicitFields.Contains((obj, f.Name))) { Descend(f.GetValue(obj), parent, name, depth); continue; }
                 var v = f.GetValue(obj);
                 var t = f.FieldType;
-                if (v != null && !(v is Object u && !u)) { Descend(v, parent, name, depth); continue; }
-                if (t == typeof(string)) f.SetValue(obj, "");
+                if (explicitFields.Contains((obj, f.Name)) || v != null && !(v is Object u && !u)) Descend(v, parent, name, depth);
+                else if (t == typeof(string)) f.SetValue(obj, "");
                 else if (t.IsArray) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(t));
                 else if (typeof(Object).IsAssignableFrom(t) && f.Name == "prefab" && obj.GetType().Name.StartsWith("ObjectPool"))
-                    using (Engine.BuildingAssets()) { inPrefab++; f.SetValue(obj, Placeholder(t, new GameObject("Prefabs"), name, 0)); inPrefab--; }
+                    f.SetValue(obj, AsPrefab(() => Placeholder(t, new GameObject("Prefabs"), name, 0)));
                 else if (typeof(Object).IsAssignableFrom(t)) f.SetValue(obj, Placeholder(t, parent, name, depth));
                 else if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false))
                 {
                     var inst = Activator.CreateInstance(t, true);
                     f.SetValue(obj, inst);
-                    Fill(inst, parent, name, depth + 1, false);
+                    Fill(inst, parent, name, depth + 1);
                 }
                 if (isPanel) panel = f.GetValue(obj) as GameObject;
             }
@@ -205,7 +210,7 @@ namespace Host
                 int i = 0;
                 foreach (var e in list) Descend(e, owner, name + i++, depth + 1);
             }
-            else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false)) Fill(v, owner, name, depth + 1, false);
+            else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false)) Fill(v, owner, name, depth + 1);
         }
 
         static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>
@@ -222,8 +227,11 @@ namespace Host
             // a placeholder (a widget); deeper down (data that points back at run time) it stays empty, as do assets.
             if (t.Assembly == typeof(GameManager).Assembly && typeof(Component).IsAssignableFrom(t))
             {
-                var real = inPrefab > 0 ? new List<Component>() : declared.Concat(kept).Where(c => t.IsInstanceOfType(c) && c).Distinct().ToList();
-                if (real.Count == 1) return real[0];
+                if (inPrefab == 0)
+                {
+                    var real = declared.Concat(kept).Where(c => t.IsInstanceOfType(c) && c).Distinct().ToList();
+                    if (real.Count == 1) return real[0];
+                }
                 if (depth > 0) return null;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(t)) return null;
@@ -235,7 +243,7 @@ namespace Host
                 if (t == typeof(GameObject)) return go;
                 if (typeof(Transform).IsAssignableFrom(t)) return go.transform;
                 var c = go.AddComponent(concrete.TryGetValue(t, out var ct) ? ct : t);
-                Fill(c, go, name, depth + 1, false);
+                Fill(c, go, name, depth + 1);
                 return c;
             }
             if (t.IsAbstract) return null;
@@ -262,7 +270,7 @@ namespace Host
         {
             readonly SceneBuilder b;
             public ObjectReference(SceneBuilder b) { this.b = b; }
-            public override bool CanConvert(Type t) => typeof(Object).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t) || typeof(ScriptableObject).IsAssignableFrom(t);
+            public override bool CanConvert(Type t) => typeof(Object).IsAssignableFrom(t);
             public override object ReadJson(JsonReader r, Type t, object existing, JsonSerializer s)
             {
                 if (r.TokenType == JsonToken.Null) return null;
@@ -272,7 +280,7 @@ namespace Host
                 var so = ScriptableObject.CreateInstance(o["type"] != null ? b.FindType((string)o["type"]) : t);
                 o.Remove("type");
                 b.Populate(so, o);
-                b.Fill(so, null, t.Name, 1, true);
+                b.Fill(so, null, t.Name, 1);
                 return so;
             }
             public override bool CanWrite => false;
