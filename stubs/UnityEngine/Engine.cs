@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static int loading, order;
+        static int loading;
         static float fixedAccumulator;
         static readonly List<Component> loaded = new List<Component>();
         /// <summary>Exceptions thrown by the game's messages, logged as Unity does and kept for the host and tests.</summary>
@@ -26,7 +26,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            go.order = ++order;
             go.asset = assetMode > 0;
             if (!go.asset) objects.Add(go);
         }
@@ -167,10 +166,8 @@ namespace UnityEngine
             while (fixedAccumulator >= Time.fixedDeltaTime)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                Time.inFixed = true;
                 Call("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
-                Time.inFixed = false;
             }
             foreach (var c in Behaviours()) if (started.Add(c)) Send(c, "Start");
             Call("Update");
@@ -258,31 +255,6 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-        internal static void StopCoroutines(MonoBehaviour owner, bool invokesOnly = false)
-        {
-            foreach (var co in coroutines)
-                if (co.owner == owner && (!invokesOnly || co.stack.Count > 0 && co.stack.Peek() is InvokeRoutine)) co.done = true;
-        }
-        sealed class InvokeRoutine : IEnumerator
-        {
-            public IEnumerator inner;
-            public object Current => inner.Current;
-            public bool MoveNext() => inner.MoveNext();
-            public void Reset() { }
-        }
-        internal static IEnumerator InvokeLater(MonoBehaviour mb, string method, float time, float repeat)
-            => new InvokeRoutine { inner = InvokeBody(mb, method, time, repeat) };
-        static IEnumerator InvokeBody(MonoBehaviour mb, string method, float time, float repeat)
-        {
-            yield return new WaitForSeconds(time);
-            do
-            {
-                if (Method(mb.GetType(), method) == null) Debug.LogError("Invoke: no method " + method);
-                Send(mb, method);
-                if (repeat >= 0) yield return new WaitForSeconds(repeat);
-            } while (repeat >= 0);
-        }
-
         static bool Ready(Coroutine co, bool endOfFrame)
         {
             switch (co.waiting)
@@ -290,10 +262,8 @@ namespace UnityEngine
                 case null: return !endOfFrame;
                 case WaitForEndOfFrame _: return endOfFrame;
                 case WaitForSeconds _: return !endOfFrame && Time.time >= co.until;
-                case WaitForSecondsRealtime _: return !endOfFrame && Time.realtimeSinceStartup >= co.until;
                 case Coroutine other: return !endOfFrame && other.done;
                 case AsyncOperation op: return !endOfFrame && op.isDone;
-                case CustomYieldInstruction cy: return !endOfFrame && !cy.keepWaiting;
                 default: return !endOfFrame;
             }
         }
@@ -320,7 +290,6 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.waiting = y;
                 if (y is WaitForSeconds w) co.until = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime wr) co.until = Time.realtimeSinceStartup + wr.seconds;
                 return;
             }
             co.done = true;
@@ -382,7 +351,6 @@ namespace UnityEngine
         static void CopyTransform(Transform s, Transform d)
         {
             d.localPosition = s.localPosition; d.localScale = s.localScale; d.localEulerAngles = s.localEulerAngles;
-            if (s is RectTransform rs && d is RectTransform rd) { rd.sizeDelta = rs.sizeDelta; rd.anchorMin = rs.anchorMin; rd.anchorMax = rs.anchorMax; rd.pivot = rs.pivot; }
         }
 
         /// <summary>The fields Unity serializes: public or [SerializeField], not static, const or [NonSerialized].</summary>

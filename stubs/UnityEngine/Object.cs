@@ -12,7 +12,6 @@ namespace UnityEngine
         internal bool destroyed;
         public virtual string name { get => _name; set => _name = value; }
         public override string ToString() => name + " (" + GetType().Name + ")";
-        public int GetInstanceID() => GetHashCode();
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
@@ -41,7 +40,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true, keep, asset;
-        internal int order;
         public int layer;
         public string tag = "Untagged";
         public Transform transform { get; }
@@ -50,13 +48,9 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            transform = new RectTransform();
+            transform = new Transform();
             AttachComponent(transform);
             Engine.Register(this);
-        }
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (var t in types) AddComponent(t);
         }
 
         public static GameObject Find(string n) => Engine.Objects.FirstOrDefault(g => g.name == n && g.activeInHierarchy);
@@ -90,7 +84,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
-        public bool TryGetComponent<T>(out T c) => (c = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -105,15 +98,6 @@ namespace UnityEngine
             list.AddRange(go.GetComponents<T>());
             foreach (var child in go.transform.children) Collect(child.gameObject, list, inactive);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
     }
 
     public class Component : Object
@@ -125,11 +109,9 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type t) => gameObject.GetComponent(t);
-        public bool TryGetComponent<T>(out T c) => gameObject.TryGetComponent(out c);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -162,11 +144,6 @@ namespace UnityEngine
     {
         public static void print(object message) => Debug.Log(message);
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-        public void Invoke(string methodName, float time) => StartCoroutine(Engine.InvokeLater(this, methodName, time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(Engine.InvokeLater(this, methodName, time, repeatRate));
-        public void CancelInvoke() => Engine.StopCoroutines(this, invokesOnly: true);
     }
 
     public class ScriptableObject : Object

@@ -11,17 +11,13 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale;
-        public bool isKinematic;
         public RigidbodyType2D bodyType;
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void MovePosition(Vector2 p) => position = p;
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal Vector2 Center => (Vector2)transform.position + new Vector2(offset.x * transform.lossyScale.x, offset.y * transform.lossyScale.y);
         internal virtual Vector2 Extents => Vector2.zero;
         public virtual bool OverlapPoint(Vector2 p)
@@ -65,13 +61,11 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public int value;
         public static int NameToLayer(string n)
         {
             if (!names.Contains(n)) names.Add(n);
             return names.IndexOf(n);
         }
-        public static string LayerToName(int i) => i >= 0 && i < names.Count ? names[i] : "";
     }
 
     public static class Physics2D

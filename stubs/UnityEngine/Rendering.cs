@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public Texture2D texture = new Texture2D();
         public Rect textureRect => new Rect(0, 0, texture.width, texture.height);
-        public static Sprite Create(string name) => new Sprite { name = name };
     }
     public class Material : Object
     {
@@ -26,18 +25,14 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material, sharedMaterial;
+        public Material material;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
-    public enum SpriteDrawMode { Simple, Sliced, Tiled }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
         public Vector2 size = Vector2.one;
-        public bool flipX, flipY;
-        public SpriteDrawMode drawMode;
     }
 
     public class ParticleSystem : Component
@@ -57,7 +52,6 @@ namespace UnityEngine
         public bool isPlaying => playing && (loop || Time.unscaledTime < endsAt);
         public void Play() { playing = true; endsAt = Time.unscaledTime + (clip != null ? clip.length : 0); }
         public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip c) { clip = c; Play(); }
     }
 
     /// <summary>A clip event: when the named state has played for <c>time</c> seconds, <c>function</c> is sent to the
@@ -112,6 +106,5 @@ namespace UnityEngine.Rendering
     public class SortingGroup : Behaviour
     {
         public int sortingOrder;
-        public string sortingLayerName = "Default";
     }
 }

@@ -10,10 +10,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time, deltaTime, unscaledTime, unscaledDeltaTime, timeScale = 1, fixedDeltaTime = 0.02f;
-        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static int frameCount => Engine.FrameCount;
-        internal static bool inFixed;
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
@@ -23,7 +20,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Space = 32, Escape = 27, Return = 13 }
+    public enum KeyCode { None = 0, Space = 32 }
 
     public static class Input
     {
@@ -87,7 +84,6 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static string version = "1.0";
         public static string identifier = "com.games.merge";
-        public static string persistentDataPath => PlayerPrefs.Folder;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
     }
 
@@ -110,7 +106,6 @@ namespace UnityEngine
         public static TextWriter Output = Console.Error;
         static void Write(string kind, object m) { if (unityLogger.logEnabled) Output.WriteLine(kind + m); }
         public static void Log(object m) => Write("", m);
-        public static void LogWarning(object m) => Write("Warning: ", m);
         public static void LogError(object m) => Write("Error: ", m);
         public static void LogException(Exception e) => Output.WriteLine("Exception: " + e);
         public static void DrawLine(Vector3 a, Vector3 b, Color c = default, float d = 0) { }
@@ -142,8 +137,6 @@ namespace UnityEngine
             }
         }
         public static bool HasKey(string k) => Values.ContainsKey(k);
-        public static void DeleteKey(string k) => Values.Remove(k);
-        public static void DeleteAll() => Values.Clear();
         public static int GetInt(string k, int d = 0) => Values.TryGetValue(k, out var v) && (v is long || v is int) ? Convert.ToInt32(v) : d;
         public static float GetFloat(string k, float d = 0) => Values.TryGetValue(k, out var v) && (v is double || v is float) ? Convert.ToSingle(v) : d;
         public static string GetString(string k, string d = "") => Values.TryGetValue(k, out var v) && v is string s ? s : d;
@@ -160,16 +153,11 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float s) { seconds = s; } }
-    public class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float s) { seconds = s; } }
-    public abstract class CustomYieldInstruction : YieldInstruction { public abstract bool keepWaiting { get; } }
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
         public virtual bool isDone => done;
-        public virtual float progress => isDone ? 1 : 0;
-        public bool allowSceneActivation = true;
     }
 
     public class AndroidJavaObject : IDisposable
@@ -198,7 +186,6 @@ namespace UnityEngine.SceneManagement
             Loader.Pending.Add((name, op));
             return op;
         }
-        public static void LoadScene(string name) => LoadSceneAsync(name);
     }
     public static class Loader
     {

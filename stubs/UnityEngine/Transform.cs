@@ -1,4 +1,4 @@
-// Stand-in for Unity's Transform and RectTransform: hierarchy, local/world position (translation and scale), rotation.
+// Stand-in for Unity's Transform: hierarchy, local/world position (translation and scale), rotation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,14 +34,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public Transform Find(string n)
-        {
-            foreach (var c in children) if (c.name == n) return c;
-            return null;
-        }
-        public void SetAsLastSibling() { if (_parent != null) { _parent.children.Remove(this); _parent.children.Add(this); } }
-        public void SetAsFirstSibling() { if (_parent != null) { _parent.children.Remove(this); _parent.children.Insert(0, this); } }
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
 
         public Vector3 lossyScale
         {
@@ -69,14 +61,5 @@ namespace UnityEngine
             set => localEulerAngles = _parent == null ? value : value - _parent.eulerAngles;
         }
         public Vector3 up => new Vector3(-MathF.Sin(eulerAngles.z * MathF.PI / 180), MathF.Cos(eulerAngles.z * MathF.PI / 180), 0);
-        public void Translate(Vector3 d) => position += d;
-    }
-
-    public class RectTransform : Transform
-    {
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = value; }
-        public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 }
