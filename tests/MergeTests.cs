@@ -119,16 +119,21 @@ namespace Tests
         [Fact]
         public void Won_fight_claimed_with_X2_credits_rewards_and_the_video()
         {
-            var g = Game.Seeded(new { Merge_01 = Army(Sword3, Sword3, Sword3, Sword3, Sword3) });
+            // 20 Gem and 40 Cup plus rewards paid as three icons of a third each leave floating-point residue.
+            var g = Game.Seeded(new { Merge_01 = Army(Sword3, Sword3, Sword3, Sword3, Sword3),
+                currencyMantissa_Gem = "2", currencyExponen_Gem = "1", currencyMantissa_Cup = "4", currencyExponen_Cup = "1" });
             Fight(g, 12);
             var s = g.Screen;
             Assert.Contains("button Win.mainMenu_btn", s);
-            Assert.Contains("Win_Reward_1.count_Txt: 30", s);
             Assert.Contains("MergePanel.reward_txt: 1", s);
+            Assert.Contains("Win_Reward_1.count_Txt: 31", s);   // the win reward and the coin collected
             g.Do("click Win_Ads.button");
-            g.Do("click Win.mainMenu_btn"); g.Do("wait 8");
-            Assert.Contains("capecity_txt: 5/16", g.Screen);
-            Assert.Equal(new[] { 600.0, 231, 60, 20 }, Cur(g, "Coin", "Merge_Currency", "Gem", "Cup"));
+            g.Do("click Win.mainMenu_btn"); g.Do("wait 20");
+            s = g.Screen;
+            Assert.Contains("capecity_txt: 5/16", s);
+            Assert.Contains("Gem_counter.shower_Txt: 30", s);
+            Assert.Contains("Cup_counter.shower_Txt: 60", s);
+            Assert.Equal(new[] { 600.0, 231, 30, 60 }, Cur(g, "Coin", "Merge_Currency", "Gem", "Cup"));
             Assert.Equal(1, Ads(g, "rewarded"));
             Assert.Equal(0, Ads(g, "interstitial"));
             Assert.Equal(0, g.Errors);
@@ -149,6 +154,11 @@ namespace Tests
                 Assert.Equal(new[] { 50.0 + 3 * i, 1000 - 10 * i }, Cur(g, "Gem", "Cup"));
                 Assert.Equal(i - 1, Ads(g, "interstitial"));
             }
+            Fight(g, 15);
+            g.Do("click GameOver_Ads.button");
+            Assert.Contains("GameOver_Reward_3.count_Txt: 100", g.Screen);   // the video reward that the claim credits
+            g.Do("click GameOver.mainMenu_btn"); g.Do("wait 8");
+            Assert.Equal(new[] { 600.0 }, Cur(g, "Coin"));
             Assert.Equal(0, g.Errors);
         }
 

@@ -10,7 +10,8 @@ public static class bigdouble
 {
     public static int ToInt(this BigDouble _value)
     {
-        double value = _value.ToDouble();
+        // Rounded first, so floating-point residue (29.999999999999996) does not cut a unit off.
+        double value = Math.Round(_value.ToDouble(), 6);
         return value >= int.MaxValue ? int.MaxValue : value <= int.MinValue ? int.MinValue : (int)value;
     }
 
@@ -30,7 +31,7 @@ public static class bigdouble
         if (exponent < 3)
         {
             double small = _value.ToDouble();
-            return (_int ? Math.Truncate(small) : small).ToString("0.##", CultureInfo.InvariantCulture);
+            return (_int ? Math.Truncate(Math.Round(small, 6)) : small).ToString("0.##", CultureInfo.InvariantCulture);
         }
         int index = (int)(exponent / 3);
         double shown = Math.Round(_value.Mantissa * Math.Pow(10, exponent % 3), 2);
