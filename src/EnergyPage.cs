@@ -68,6 +68,7 @@ public class EnergyPage : MonoBehaviour
         }
         else
         {
+            ShopManager.Instance.Init();
             ShopManager.Instance.Show();
         }
     }

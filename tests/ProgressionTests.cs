@@ -104,8 +104,10 @@ namespace Tests
                 "click MergePanel.back_btn", "click EnergySystem.openPanel");
             Assert.DoesNotContain("ShopItem_1.buyBtn", s);
             s = Run(game, "click EnergyPage.fill_btn", "wait 3");
-            Assert.Contains("button ShopItem_1.buyBtn", s);
+            Assert.Contains("text ShopItem_2.priceTxt: 29000", s);
             Assert.Contains("text Energy_counter.shower_Txt: 15", s);
+            game.Do("click ShopItem_2.buyBtn");     // starts a purchase, which stays unpaid
+            Assert.True((bool)game.Call("MyketPlugin.MyketIAB", "MarkPaidForTest", "gem_pack_1"));
             game.Dispose();
         }
 
