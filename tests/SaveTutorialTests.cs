@@ -56,6 +56,7 @@ namespace Tests
         {
             var game = new Game();
             Assert.Contains("button Tut_Start.next_btn", game.Screen);
+            Assert.DoesNotContain("SubmitUserName", game.Screen);    // the name prompt waits for its own step
             game.Do("click MergePanel.make_btn");
             Assert.Contains("button Tut_Start.next_btn", game.Screen);
             game.Do("click Tut_Start.next_btn");
@@ -63,6 +64,10 @@ namespace Tests
             game = game.Restart();
             Assert.DoesNotContain("Tut_Start.next_btn", game.Screen);
             Assert.Contains("\"Tutorial\",\"value\":\"1\"", Blob(game));
+            game.Do("type SubmitUserName.userName_If Ali");
+            game.Do("click SubmitUserName.submit_btn");
+            Assert.DoesNotContain("SubmitUserName", game.Screen);
+            Assert.Contains("\"Tutorial\",\"value\":\"2\"", Blob(game));
             game.Dispose();
         }
 

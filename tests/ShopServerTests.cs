@@ -62,6 +62,7 @@ public class ShopServerTests
     public void A_name_is_refused_empty_and_kept()
     {
         var game = new Game();
+        game.Do("click Tut_Start.next_btn");
         game.Do("click SubmitUserName.submit_btn");
         Assert.Contains("text SubmitUserName.error_txt:", game.Screen);
         game.Do("type SubmitUserName.userName_If Bob");
@@ -79,6 +80,7 @@ public class ShopServerTests
     public void The_league_row_and_menu_rank_follow_cups()
     {
         var game = new Game();
+        game.Do("click Tut_Start.next_btn");
         game.Do("type SubmitUserName.userName_If Bob");
         game.Do("click SubmitUserName.submit_btn");
         game.Do("wait 2");
