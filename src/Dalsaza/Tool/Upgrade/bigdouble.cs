@@ -31,7 +31,7 @@ public static class bigdouble
         if (exponent < 3)
         {
             double small = _value.ToDouble();
-            return (_int ? Math.Truncate(Math.Round(small, 6)) : small).ToString("0.##", CultureInfo.InvariantCulture);
+            return (_int ? _value.ToInt() : small).ToString("0.##", CultureInfo.InvariantCulture);
         }
         int index = (int)(exponent / 3);
         double shown = Math.Round(_value.Mantissa * Math.Pow(10, exponent % 3), 2);
