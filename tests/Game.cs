@@ -68,6 +68,8 @@ namespace Tests
                     return (object)t.GetField(member)?.GetValue(null) ?? t.GetProperty(member, BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
             throw new ArgumentException(type);
         }
+        /// <summary>The billing stand-in's test call: pays a pending purchase; false when none is pending.</summary>
+        public bool Pay(string id) => (bool)Call("MyketPlugin.MyketIAB", "MarkPaidForTest", id);
         /// <summary>A type inside this run, for a test's own reflection calls.</summary>
         public Type Type(string name)
         {

@@ -107,7 +107,7 @@ namespace Tests
             Assert.Contains("text ShopItem_2.priceTxt: 29000", s);
             Assert.Contains("text Energy_counter.shower_Txt: 15", s);
             game.Do("click ShopItem_2.buyBtn");     // starts a purchase, which stays unpaid
-            Assert.True((bool)game.Call("MyketPlugin.MyketIAB", "MarkPaidForTest", "gem_pack_1"));
+            Assert.True(game.Pay("gem_pack_1"));
             game.Dispose();
         }
 

@@ -6,8 +6,6 @@ using Xunit;
 namespace Tests;
 public class ShopServerTests
 {
-    static bool Pay(Game g, string id) => (bool)g.Call("MyketPlugin.MyketIAB", "MarkPaidForTest", id);
-
     // What the Android and URL stand-ins print while the commands run.
     static string Printed(Game g, params string[] commands)
     {
@@ -26,8 +24,8 @@ public class ShopServerTests
         game.Do("click ShopItem_2.buyBtn");
         game.Do("wait 3");
         Assert.Contains("Gem_counter.shower_Txt: 50\n", game.Screen);
-        Assert.True(Pay(game, "gem_pack_1"));
-        Assert.False(Pay(game, "gem_pack_1"));
+        Assert.True(game.Pay("gem_pack_1"));
+        Assert.False(game.Pay("gem_pack_1"));
         game.Do("wait 10"); // the reward flies into its counter first
         Assert.Contains("Gem_counter.shower_Txt: 150\n", game.Screen);
         Assert.Equal(0, game.Errors);
@@ -42,10 +40,10 @@ public class ShopServerTests
         var game = new Game();
         game.Do("click MainMenu.shop_btn");
         game.Do("click ShopItem_5.buyBtn");
-        Assert.True(Pay(game, "no_ads"));
+        Assert.True(game.Pay("no_ads"));
         game.Do("click SpecialPack.show_btn");
         game.Do("click SpecialPack.buy_btn");
-        Assert.True(Pay(game, "special_pack_noroz"));
+        Assert.True(game.Pay("special_pack_noroz"));
         game.Do("wait 7");
         game = game.Restart();
         game.Do("click MainMenu.shop_btn");
