@@ -1,6 +1,5 @@
-// Stand-in for GameAnalyticsSDK.GameAnalytics: records every event in Events and logs it; remote configs come from env GA_REMOTE_CONFIGS.
+// Stand-in for GameAnalyticsSDK.GameAnalytics: logs every event; remote configs come from env GA_REMOTE_CONFIGS.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using Newtonsoft.Json.Linq;
@@ -9,9 +8,6 @@ namespace GameAnalyticsSDK
 {
     public static class GameAnalytics
     {
-        // Every event sent, as text such as "design:Merge:Win" or "progression:Start:Level"; tests read it.
-        public static readonly List<string> Events = new List<string>();
-
         static JObject remoteConfigs;
         static Action remoteConfigsUpdated;
 
@@ -62,10 +58,7 @@ namespace GameAnalyticsSDK
         public static void NewBusinessEvent(string currency, int amount, string itemType, string itemId, string cartType) =>
             Record("business:" + currency + ":" + amount + ":" + itemType + ":" + itemId + ":" + cartType);
 
-        static void Record(string e)
-        {
-            Events.Add(e);
-            UnityEngine.Debug.Log("GameAnalytics " + e);
-        }
+        // Each event as text such as "design:Merge:Win" or "progression:Start:Level".
+        static void Record(string e) => UnityEngine.Debug.Log("GameAnalytics " + e);
     }
 }

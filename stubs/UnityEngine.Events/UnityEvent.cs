@@ -26,13 +26,9 @@ namespace UnityEngine.Events
         public List<PersistentCall> persistentCalls = new List<PersistentCall>();
         [NonSerialized] List<Delegate> calls;
 
-        public void AddPersistentListener(UnityEngine.Object target, string methodName, object argument = null) =>
-            persistentCalls.Add(new PersistentCall { target = target, method = methodName, argument = argument == null ? null : Convert.ToString(argument, CultureInfo.InvariantCulture) });
-
         // Like Unity: runtime listeners only; the scene's persistent calls stay.
         public void RemoveAllListeners() => calls?.Clear();
         protected void Add(Delegate d) => (calls ??= new List<Delegate>()).Add(d);
-        protected void Remove(Delegate d) => calls?.Remove(d);
 
         // Runs the persistent calls, then returns the runtime listeners as they were when Invoke began.
         protected Delegate[] Prepare(object[] args)
@@ -72,7 +68,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction a in Prepare(null)) a(); }
     }
 
@@ -80,7 +75,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Prepare(new object[] { arg0 })) a(arg0); }
     }
 }

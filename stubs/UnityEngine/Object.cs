@@ -111,7 +111,6 @@ namespace UnityEngine
         public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
     public class Behaviour : Component

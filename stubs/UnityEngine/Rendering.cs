@@ -45,8 +45,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake;
-        public float volume = 1, pitch = 1;
+        public bool loop, mute;
         float endsAt;
         bool playing;
         public bool isPlaying => playing && (loop || Time.unscaledTime < endsAt);
@@ -68,18 +67,15 @@ namespace UnityEngine
     {
         public List<AnimationEventData> events = new List<AnimationEventData>();
         public float speed = 1;
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
         string state;
         float stateTime, fired;
-        public string CurrentState => state;
 
         public void Play(string name, int layer = -1, float normalizedTime = 0) { state = name; stateTime = 0; fired = -1; }
-        public void SetBool(string n, bool v) => bools[n] = v;
-        public bool GetBool(string n) => bools.TryGetValue(n, out var v) && v;
+        public void SetBool(string n, bool v) { }     // no state here is driven by a bool
         public void SetTrigger(string n) { triggers.Add(n); if (events.Any(e => e.state == n)) Play(n); }
         public void ResetTrigger(string n) => triggers.Remove(n);
-        public void Rebind() { bools.Clear(); triggers.Clear(); state = null; }
+        public void Rebind() { triggers.Clear(); state = null; }
 
         void Fire(float from)
         {

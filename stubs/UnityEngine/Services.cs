@@ -10,7 +10,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time, deltaTime, unscaledTime, unscaledDeltaTime, timeScale = 1, fixedDeltaTime = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
@@ -47,7 +46,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public float aspect => (float)Screen.width / Screen.height;
         public static Camera main

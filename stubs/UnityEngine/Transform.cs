@@ -33,6 +33,7 @@ namespace UnityEngine
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
+        // JsonUtility.ToJson (Newtonsoft) writes a Transform through this, as its children, not as a loop of parents.
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         public Vector3 lossyScale
