@@ -108,7 +108,12 @@ namespace Host
                 case "screen":
                     return Screen();
                 case "menu":
-                    return Menu(a[0], string.Join(" ", a.Skip(1)));
+                    {
+                        // The object is named by the longest leading words that name one ("Main Camera Shake").
+                        int n = a.Length - 1;
+                        while (n > 1 && !Engine.Objects.Any(g => g.name == string.Join(" ", a.Take(n)))) n--;
+                        return Menu(string.Join(" ", a.Take(n)), string.Join(" ", a.Skip(n)));
+                    }
                 case "pause":
                     Engine.Broadcast("OnApplicationPause", true); Engine.Broadcast("OnApplicationFocus", false);
                     return "paused";
@@ -162,7 +167,8 @@ namespace Host
             return "no menu item " + obj + " " + item;
         }
 
-        /// <summary>What a player sees: the state, active texts, buttons (with interactable state) and world objects.</summary>
+        /// <summary>What a player sees and hears: the state, active texts, buttons (with interactable state), world
+        /// objects and the sounds playing.</summary>
         public string Screen()
         {
             var sb = new StringBuilder();
@@ -175,6 +181,8 @@ namespace Host
                 foreach (var t in go.GetComponents<Toggle>()) sb.AppendLine("toggle " + go.name + (t.isOn ? " on" : " off"));
                 if (go.GetComponent<Collider2D>() != null)
                     sb.AppendLine(FormattableString.Invariant($"object {go.name} at {go.transform.position.x:0.##} {go.transform.position.y:0.##}"));
+                foreach (var s in go.GetComponents<AudioSource>())
+                    if (s.isPlaying) sb.AppendLine("sound " + s.clip?.name + (s.loop ? " loop" : "") + (s.mute ? " muted" : ""));
             }
             return sb.ToString().TrimEnd();
         }

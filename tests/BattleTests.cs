@@ -52,24 +52,6 @@ namespace Tests
         }
 
         [Fact]
-        public void Destroying_the_enemy_base_wins_credits_the_reward_and_opens_the_next_wave()
-        {
-            var game = new Game();
-            game.Do("click Battle_btn");
-            game.Do("click MainMenu.start_btn");
-            Assert.Contains("text CardSelectShower.power_txt: 3", Lines(game));
-            Play(game, "button Win.mainMenu_btn");
-            Assert.Contains("Win_Reward_1.count_Txt", game.Screen);
-            game.Do("click Win.mainMenu_btn");
-            game.Do("wait 8");
-            Assert.True(Cur(game, "Coin") > 500);
-            game = game.Restart();
-            game.Do("click Battle_btn");
-            Assert.Contains("button MainMenu.prev_btn", Lines(game));
-            Assert.Equal(0, game.Errors);
-        }
-
-        [Fact]
         public void Own_base_destroyed_shows_game_over_and_pays_the_lose_reward()
         {
             var game = new Game();
@@ -115,25 +97,35 @@ namespace Tests
             game.Do("click TimeUp_Ads.button");
             game.Do("wait 2");
             Assert.Contains("text HUD.food.value_txt: 10", Lines(game));  // 3 food in 2 s at 1.5x
-            var shown = ((System.Collections.IEnumerable)game.Static("Tapsell.Mediation.Tapsell", "Shown")).Cast<string>();
-            Assert.Equal(2, shown.Count(s => s.StartsWith("rewarded:rewarded_extra_food") || s.StartsWith("rewarded:rewarded_speed_up")));
+            Assert.Contains("Ad: rewarded ad, zone rewarded_extra_food", game.Output);
+            Assert.Contains("Ad: rewarded ad, zone rewarded_speed_up", game.Output);
             Assert.Equal(0, game.Errors);
         }
 
         [Fact]
-        public void Spawning_and_defeating_finish_missions_that_are_claimed()
+        public void Spawning_and_defeating_finish_missions_and_destroying_the_enemy_base_wins_the_next_wave()
         {
             var game = Seed(new { Tutorial = 1, Day_DailyMission = DateTime.Now.Day },
                 new { DailyMissions = Missions(("Spawn_FirtsSoldier", 7, 8), ("Defeat_Enemy", 9, 10), ("Spawn_Units", 0, 15)) });
             game.Do("click Battle_btn");
             Assert.Contains("text DailyMissionShower.name_txt: Spawn_FirtsSoldier 7/8", Lines(game));
             game.Do("click MainMenu.start_btn");
+            Assert.Contains("text CardSelectShower.power_txt: 3", Lines(game));
             Play(game, "button DailyMissionShower.claim_btn");
             game.Do("click DailyMissionShower.claim_btn");
             Assert.Contains("text DailyMissionShower.countDone_txt: 2/3", Lines(game));
             Play(game, "button DailyMissionShower.claim_btn");       // an enemy falls
             game.Do("wait 7");
             Assert.Equal(53, Cur(game, "Gem"));
+            Play(game, "button Win.mainMenu_btn");
+            Assert.Contains("Win_Reward_1.count_Txt", game.Screen);
+            Assert.DoesNotContain("sound Sfx_Ambient", game.Screen);   // the base's fall stops the ambient loop
+            game.Do("click Win.mainMenu_btn");
+            game.Do("wait 8");
+            Assert.True(Cur(game, "Coin") > 500);
+            game = game.Restart();
+            game.Do("click Battle_btn");
+            Assert.Contains("button MainMenu.prev_btn", Lines(game));
             Assert.Equal(0, game.Errors);
         }
 

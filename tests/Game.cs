@@ -23,6 +23,7 @@ namespace Tests
         readonly MethodInfo command;
         public readonly string Folder;
         readonly string serverUrl, remoteConfigs;
+        readonly StringWriter output = new StringWriter();
 
         sealed class Context : AssemblyLoadContext
         {
@@ -40,6 +41,7 @@ namespace Tests
             this.serverUrl = serverUrl; this.remoteConfigs = remoteConfigs;
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", serverUrl);
             Environment.SetEnvironmentVariable("GA_REMOTE_CONFIGS", remoteConfigs);
+            Console.SetOut(output);
             context = new Context();
             var stubs = context.LoadFromAssemblyName(new AssemblyName("Stubs"));
             stubs.GetType("UnityEngine.PlayerPrefs").GetField("Folder").SetValue(null, Folder);
@@ -53,6 +55,8 @@ namespace Tests
 
         public string Do(string line) => (string)command.Invoke(player, new object[] { line });
         public string Screen => Do("screen");
+        /// <summary>What the stand-ins printed on the host's output since this start (ads shown, Android calls, URLs).</summary>
+        public string Output => output.ToString();
 
         /// <summary>A static member of a type inside this run (e.g. the billing stand-in's test call).</summary>
         public object Call(string type, string method, params object[] args)

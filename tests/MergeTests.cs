@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -17,7 +16,7 @@ namespace Tests
         static int[] Saved(Game g) => JArray.Parse((string)g.Prefs["Merge_01"]).Select(s => (int)s["name"]).OrderBy(n => n).ToArray();
         static double[] Cur(Game g, params string[] names) => names.Select(n => Math.Round(
             (double)g.Prefs["currencyMantissa_" + n] * Math.Pow(10, (double)g.Prefs["currencyExponen_" + n]), 6)).ToArray();
-        static int Ads(Game g, string kind) => ((IEnumerable)g.Static("Tapsell.Mediation.Tapsell", "Shown")).Cast<string>().Count(a => a.StartsWith(kind));
+        static int Ads(Game g, string kind) => g.Output.Split('\n').Count(l => l.StartsWith("Ad: " + kind));
         static void Fight(Game g, int seconds)
         {
             g.Do("click MergePanel.play_btn"); g.Do("wait 2");

@@ -124,7 +124,7 @@ namespace Tests
             s = Run(game, "click Spiner.spin_btn", "wait 11");
             Assert.Contains("button Spiner.spin_btn (off)", s);
             Assert.NotEqual(money, Money(game));
-            Assert.Contains((System.Collections.Generic.List<string>)game.Static("Tapsell.Mediation.Tapsell", "Shown"), a => a.StartsWith("rewarded:wheel-video:"));
+            Assert.Contains("Ad: rewarded ad, zone wheel-video", game.Output);
             Assert.InRange(Left(Line(Run(game, "click Spiner.hide_btn", "wait 1"), "Spiner_btn.timer_txt")), 560, 580);
             Assert.Equal(0, game.Errors);
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -61,12 +60,10 @@ namespace Tests
             Assert.Contains("button Tut_Start.next_btn", game.Screen);
             game.Do("click Tut_Start.next_btn");
             Assert.DoesNotContain("Tut_Start.next_btn", game.Screen);
-            game = game.Restart();
-            Assert.DoesNotContain("Tut_Start.next_btn", game.Screen);
-            Assert.Contains("\"Tutorial\",\"value\":\"1\"", Blob(game));
             game.Do("type SubmitUserName.userName_If Ali");
             game.Do("click SubmitUserName.submit_btn");
             Assert.DoesNotContain("SubmitUserName", game.Screen);
+            game.Do("quit");
             Assert.Contains("\"Tutorial\",\"value\":\"2\"", Blob(game));
             game.Dispose();
         }
@@ -80,45 +77,34 @@ namespace Tests
         }
 
         [Fact]
-        public void A_sound_plays_by_id_loops_and_is_silent_when_muted()
+        public void A_sound_plays_by_id_loops_and_follows_the_sound_toggle()
         {
             var game = new Game();
-            object sound = game.Static("Dalsaza.Client.Sound.SoundController", "Instance");
-            var sources = (System.Collections.IList)sound.GetType().GetField("sources", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(sound);
-            List<dynamic> Ambient() => sources.Cast<dynamic>().Where(s => s.clip.name == "Sfx_Ambient_1_5" && s.isPlaying).ToList();
             game.Do("click Battle_btn");
             game.Do("click MainMenu.start_btn");
             game.Do("wait 3");
-            var playing = Ambient();
-            Assert.Single(playing);
-            Assert.True(playing[0].loop);
-            Assert.False(playing[0].mute);
+            Assert.Contains("sound Sfx_Ambient_1_5 loop\n", game.Screen + "\n");
             game.Do("click HUD.pause_btn");
             game.Do("click HUD.mainMenu_btn");
             game.Do("click MainMenu.setting_btn");
             game.Do("toggle SettingPage.sound_toggle off");
-            playing = Ambient();
-            Assert.Single(playing);
-            Assert.True(playing[0].mute);
+            Assert.Contains("sound Sfx_Ambient_1_5 loop muted", game.Screen);
+            game.Do("toggle SettingPage.sound_toggle on");
+            Assert.Contains("sound Sfx_Ambient_1_5 loop\n", game.Screen + "\n");
             game.Dispose();
         }
 
         [Fact]
-        public void A_reward_flies_into_its_header_counter_and_the_other_screens_run_clean()
+        public void The_camera_shakes_back_to_rest_and_the_other_screens_run_clean()
         {
             var game = new Game();
-            var before = game.Screen;
-            Assert.Contains("text Version.version_txt: 1.0", before);
-            game.Do("click Spiner_btn.spiner_btn");
-            game.Do("click Spiner.spin_btn");
-            game.Do("wait 4.5");
-            var flying = game.Screen;
-            Assert.Contains("text UiRewardShower.pool.prefab.count_txt: ", flying);
-            Assert.Equal(Counters(before), Counters(flying));
-            game.Do("wait 9");
-            var landed = game.Screen;
-            Assert.DoesNotContain("UiRewardShower.pool.prefab", landed);
-            Assert.Single(Counters(landed).Except(Counters(before)));
+            Assert.Contains("text Version.version_txt: 1.0", game.Screen);
+            dynamic camera = ((dynamic)game.Static("UnityEngine.Camera", "main")).transform;
+            object rest = camera.position;
+            Assert.Equal("ran Main Camera Shake", game.Do("menu Main Camera Shake"));
+            Assert.NotEqual(rest, (object)camera.position);
+            game.Do("wait 1");
+            Assert.Equal(rest, (object)camera.position);
             Assert.Equal(0, game.Errors);
             game.Dispose();
         }

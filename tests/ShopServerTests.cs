@@ -1,20 +1,8 @@
-using System;
-using System.IO;
-using System.Reflection;
 using Xunit;
 
 namespace Tests;
 public class ShopServerTests
 {
-    // What the Android and URL stand-ins print while the commands run.
-    static string Printed(Game g, params string[] commands)
-    {
-        var old = Console.Out; var sw = new StringWriter();
-        Console.SetOut(sw);
-        try { foreach (var c in commands) g.Do(c); } finally { Console.SetOut(old); }
-        return sw.ToString();
-    }
-
     [Fact]
     public void A_purchase_stays_unpaid_then_a_paid_one_credits_its_rewards_once()
     {
@@ -145,19 +133,14 @@ public class ShopServerTests
         game.Do("click MainMenu.setting_btn");
         Assert.Contains("toggle SettingPage.sound_toggle on", game.Screen);
         game.Do("toggle SettingPage.sound_toggle off");
-        var printed = Printed(game, "click SettingPage.tel_btn", "click SettingPage.eitaa_btn");
-        Assert.Contains("OpenURL https://t.me/example", printed);
-        Assert.Contains("OpenURL https://eitaa.com/example", printed);
+        game.Do("click SettingPage.tel_btn"); game.Do("click SettingPage.eitaa_btn");
+        Assert.Contains("OpenURL https://t.me/example", game.Output);
+        Assert.Contains("OpenURL https://eitaa.com/example", game.Output);
         game.Do("click SettingPage.back_btn");
         Assert.DoesNotContain("SettingPage", game.Screen);
         game = game.Restart();
         game.Do("click MainMenu.setting_btn");
         Assert.Contains("toggle SettingPage.sound_toggle off", game.Screen);
-        var sound = game.Static("Dalsaza.Client.Sound.SoundController", "Instance");
-        var mute = sound.GetType().GetField("mute", BindingFlags.NonPublic | BindingFlags.Instance);
-        Assert.Equal(true, mute.GetValue(sound));
-        game.Do("toggle SettingPage.sound_toggle on");
-        Assert.Equal(false, mute.GetValue(sound));
         Assert.Equal(0, game.Errors);
         game.Dispose();
     }
@@ -173,9 +156,9 @@ public class ShopServerTests
         game.Do("click Rate.cancle_btn");
         Assert.DoesNotContain("Rate.accept_btn", game.Screen);
         game.Do(ask);
-        var printed = Printed(game, "click Rate.accept_btn");
-        Assert.Contains("android.net.Uri.parse(myket://comment?id=", printed);
-        Assert.Contains("startActivity", printed);
+        game.Do("click Rate.accept_btn");
+        Assert.Contains("android.net.Uri.parse(myket://comment?id=", game.Output);
+        Assert.Contains("startActivity", game.Output);
         game = game.Restart();
         game.Do(ask);
         Assert.DoesNotContain("Rate.accept_btn", game.Screen);

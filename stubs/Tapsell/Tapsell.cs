@@ -1,4 +1,5 @@
-// Stand-in for the Tapsell.Mediation.Tapsell ad SDK: every request is filled with a new ad id; showing calls impression, then rewarded/closed.
+// Stand-in for the Tapsell.Mediation.Tapsell ad SDK: every request is filled with a new ad id; showing prints the ad
+// on the host's output (as a player sees it on screen) and calls impression, then rewarded/closed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,15 +9,12 @@ namespace Tapsell.Mediation
 {
     public static class Tapsell
     {
-        // Ads shown so far, as "kind:zone:adId" (kind: rewarded, interstitial, banner, native); tests read it.
-        public static readonly List<string> Shown = new List<string>();
-
         static readonly Dictionary<string, string> loaded = new Dictionary<string, string>();
 
         static void Request(string kind, string zoneId, Action<string> onSuccess)
         {
             string adId = Guid.NewGuid().ToString();
-            loaded[adId] = kind + ":" + zoneId;
+            loaded[adId] = kind + " ad, zone " + zoneId;
             Debug.Log("Tapsell: " + kind + " ad " + adId + " filled for zone " + zoneId);
             onSuccess?.Invoke(adId);
         }
@@ -29,8 +27,7 @@ namespace Tapsell.Mediation
                 onFailed?.Invoke("No ad loaded with id " + adId);
                 return false;
             }
-            Shown.Add(what + ":" + adId);
-            Debug.Log("Tapsell: showing " + what + ":" + adId);
+            Console.WriteLine("Ad: " + what);
             return true;
         }
 
@@ -80,22 +77,19 @@ namespace Tapsell.Mediation
 
 namespace Tapsell.Mediation.Show.Native
 {
-    // The scene objects a native ad is drawn into.
+    // The scene objects a native ad is drawn into; the stand-in draws nothing, so it keeps none of them.
     public class NativeAdView
     {
-        public GameObject Advertiser, Banner, Description, Icon, Title, AdChoices, Cta;
-
         public class Builder
         {
-            readonly NativeAdView view = new NativeAdView();
-            public Builder WithAdvertiserText(GameObject o) { view.Advertiser = o; return this; }
-            public Builder WithBannerImage(GameObject o) { view.Banner = o; return this; }
-            public Builder WithDescriptionText(GameObject o) { view.Description = o; return this; }
-            public Builder WithIconImage(GameObject o) { view.Icon = o; return this; }
-            public Builder WithTitleText(GameObject o) { view.Title = o; return this; }
-            public Builder WithAdChoicesImage(GameObject o) { view.AdChoices = o; return this; }
-            public Builder WithCtaButton(GameObject o) { view.Cta = o; return this; }
-            public NativeAdView Build() => view;
+            public Builder WithAdvertiserText(GameObject o) => this;
+            public Builder WithBannerImage(GameObject o) => this;
+            public Builder WithDescriptionText(GameObject o) => this;
+            public Builder WithIconImage(GameObject o) => this;
+            public Builder WithTitleText(GameObject o) => this;
+            public Builder WithAdChoicesImage(GameObject o) => this;
+            public Builder WithCtaButton(GameObject o) => this;
+            public NativeAdView Build() => new NativeAdView();
         }
     }
 }
