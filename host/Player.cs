@@ -110,7 +110,7 @@ namespace Host
                 case "menu":
                     {
                         // The object is named by the longest leading words that name one ("Main Camera Shake").
-                        int n = a.Length - 1;
+                        int n = Math.Max(1, a.Length - 1);
                         while (n > 1 && !Engine.Objects.Any(g => g.name == string.Join(" ", a.Take(n)))) n--;
                         return Menu(string.Join(" ", a.Take(n)), string.Join(" ", a.Skip(n)));
                     }
