@@ -19,11 +19,6 @@ namespace Tests
         static string Missions(params (string name, int now, int cap)[] m) =>
             JsonConvert.SerializeObject(m.Select(x => new { name = x.name, title = x.name, now = x.now, capecity = x.cap }));
         static string[] Lines(Game g) => g.Screen.Split('\n');
-        static double Cur(Game g, string n)
-        {
-            var p = g.Prefs;
-            return Math.Round((double)p["currencyMantissa_" + n] * Math.Pow(10, (double)p["currencyExponen_" + n]));
-        }
         // Taps the first card every 3 s until the screen shows `until`.
         static void Play(Game g, string until, string card = "CardSelectShower.btn")
         {
@@ -61,7 +56,7 @@ namespace Tests
             Assert.Contains("text GameOver_Reward_1.count_Txt: 9", Lines(game));
             game.Do("click GameOver.mainMenu_btn");
             game.Do("wait 8");
-            Assert.Equal(509, Cur(game, "Coin"));
+            Assert.Equal(509, game.Currency("Coin"));
             Assert.Contains("button MainMenu.prev_btn (off)", Lines(game));
             Assert.Equal(0, game.Errors);
         }
@@ -116,13 +111,13 @@ namespace Tests
             Assert.Contains("text DailyMissionShower.countDone_txt: 2/3", Lines(game));
             Play(game, "button DailyMissionShower.claim_btn");       // an enemy falls
             game.Do("wait 7");
-            Assert.Equal(53, Cur(game, "Gem"));
+            Assert.Equal(53, game.Currency("Gem"));
             Play(game, "button Win.mainMenu_btn");
             Assert.Contains("Win_Reward_1.count_Txt", game.Screen);
             Assert.DoesNotContain("sound Sfx_Ambient", game.Screen);   // the base's fall stops the ambient loop
             game.Do("click Win.mainMenu_btn");
             game.Do("wait 8");
-            Assert.True(Cur(game, "Coin") > 500);
+            Assert.True(game.Currency("Coin") > 500);
             game = game.Restart();
             game.Do("click Battle_btn");
             Assert.Contains("button MainMenu.prev_btn", Lines(game));

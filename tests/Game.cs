@@ -111,5 +111,11 @@ namespace Tests
         public static string Blob(string keys) => JsonConvert.SerializeObject(new { saveData = StringCompressor.CompressString(keys) });
         public string PrefsText => File.ReadAllText(Path.Combine(Folder, "playerprefs.json"));
         public JObject Prefs => JObject.Parse(PrefsText);
+        /// <summary>A saved currency amount (mantissa times 10 to the exponent), rounded to 6 decimals.</summary>
+        public double Currency(string name)
+        {
+            var p = Prefs;
+            return Math.Round((double)p["currencyMantissa_" + name] * Math.Pow(10, (double)p["currencyExponen_" + name]), 6);
+        }
     }
 }

@@ -14,8 +14,7 @@ namespace Tests
         static string Army(params int[] names) => JsonConvert.SerializeObject(names.Select((n, i) =>
             new { name = n, pos = new { x = -2.2 + 0.45 * (i % 4), y = -0.8 - 0.7 * (i / 4) } }));
         static int[] Saved(Game g) => JArray.Parse((string)g.Prefs["Merge_01"]).Select(s => (int)s["name"]).OrderBy(n => n).ToArray();
-        static double[] Cur(Game g, params string[] names) => names.Select(n => Math.Round(
-            (double)g.Prefs["currencyMantissa_" + n] * Math.Pow(10, (double)g.Prefs["currencyExponen_" + n]), 6)).ToArray();
+        static double[] Cur(Game g, params string[] names) => names.Select(g.Currency).ToArray();
         static int Ads(Game g, string kind) => g.Output.Split('\n').Count(l => l.StartsWith("Ad: " + kind));
         static void Fight(Game g, int seconds)
         {
