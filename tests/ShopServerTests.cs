@@ -11,6 +11,7 @@ public class ShopServerTests
         Assert.Contains("text ShopItem_2.priceTxt: 29000", game.Screen);
         game.Do("click ShopItem_2.buyBtn");
         game.Do("wait 3");
+        Assert.Contains("Purchase: gem_pack_1, waiting for payment", game.Output);
         Assert.Contains("Gem_counter.shower_Txt: 50\n", game.Screen);
         Assert.True(game.Pay("gem_pack_1"));
         Assert.False(game.Pay("gem_pack_1"));
@@ -31,6 +32,7 @@ public class ShopServerTests
         Assert.True(game.Pay("no_ads"));
         game.Do("click SpecialPack.show_btn");
         game.Do("click SpecialPack.buy_btn");
+        Assert.Contains("Purchase: special_pack_noroz, waiting for payment", game.Output);
         Assert.True(game.Pay("special_pack_noroz"));
         game.Do("wait 7");
         game = game.Restart();

@@ -30,11 +30,11 @@ namespace MyketPlugin
         public static void querySkuDetails(string[] skus) => Debug.Log("Myket: query sku details " + string.Join(",", skus));
         public static void unbindService() => Debug.Log("Myket: unbind service");
 
-        // The purchase waits for payment, which never comes by itself.
+        // The purchase waits for payment, which never comes by itself; the host's output shows it, as a player sees the payment page.
         public static void purchaseProduct(string productId)
         {
             pending.Add(productId);
-            Debug.Log("Myket: purchase of " + productId + " is pending payment");
+            Console.WriteLine("Purchase: " + productId + ", waiting for payment");
         }
 
         public static void consumeProduct(string productId)
