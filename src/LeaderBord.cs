@@ -140,8 +140,8 @@ public class LeaderBord : StateBase
 
 
         // Each rival above gets more cups than the previous row, capped at the league max, and a
-        // rank one better.
-        for (int i = 0; i < ClampRank(countShowUser); i++)
+        // rank one better; the rows stop at rank 1.
+        for (int i = 0; i < ClampRank(countShowUser) && rank - i > 1; i++)
         {
             users.Add(new User()
             {
@@ -240,8 +240,9 @@ public class LeaderBord : StateBase
 
     private int RandomUpCupByLimit(int _number)
     {
-        // Adds 2 to 19 cups, clamped to the league max, so the value never goes below the input.
-        return (int)Mathf.Clamp(_number + UnityEngine.Random.Range(2, 20), _number, leages[indexLeage].maxCup);
+        // Adds 2 to 19 cups, clamped to the league max (or the input when it is past the max), so
+        // the value never goes below the input.
+        return (int)Mathf.Clamp(_number + UnityEngine.Random.Range(2, 20), _number, Math.Max(_number, leages[indexLeage].maxCup));
     }
     private int RandomDownCupByLimit(int _number)
     {

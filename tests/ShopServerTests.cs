@@ -75,13 +75,20 @@ public class ShopServerTests
         Assert.Contains("LeaderBord.rankMenuShower_txt: 4975\n", game.Screen);
         // The cups a won battle credits.
         var cm = game.Static("Dalsaza.system.Currency.CurrencyManager", "Instance");
-        cm.GetType().GetMethod("AddCurrency", new[] { typeof(string), typeof(int), typeof(string), typeof(string) }).Invoke(cm, new object[] { "Cup", 300, "", "" });
-        game.Do("wait 2");
-        game.Do("click LeaderBord.showLeaderBord_btn");
-        var screen = game.Screen;
+        string Cups(int cups)
+        {
+            cm.GetType().GetMethod("AddCurrency", new[] { typeof(string), typeof(int), typeof(string), typeof(string) }).Invoke(cm, new object[] { "Cup", cups, "", "" });
+            game.Do("wait 2");
+            game.Do("click LeaderBord.showLeaderBord_btn");
+            return game.Screen;
+        }
+        var screen = Cups(300);
         Assert.Contains("LeaderBord.rankMenuShower_txt: 2000\n", screen);
         Assert.Matches("rank_txt: 2000\n.*name_txt: Bob\n.*cup_txt: 300\n", screen);
         Assert.Contains("MainMenu.title_txt: Silver League", screen);
+        screen = Cups(98700);       // 99000: second in the last league, one rival above
+        Assert.Matches("rank_txt: 1\n.*\n.*\n.*rank_txt: 2\n.*name_txt: Bob\n", screen);
+        Assert.DoesNotMatch("rank_txt: (0|-)", screen);
         Assert.Equal(0, game.Errors);
         game.Dispose();
     }

@@ -165,7 +165,7 @@ namespace GameServer
             foreach (Score s in table.Take(count))
             {
                 User u = users.First(x => x.Id == s.UserId);
-                var row = new JsonObject { ["user"] = new JsonObject { ["id"] = u.Id, ["username"] = u.Username, ["data"] = "" } };
+                var row = new JsonObject { ["user"] = new JsonObject { ["id"] = u.Id, ["username"] = u.Username, ["data"] = null } };
                 for (int i = 0; i < 5; i++) row["score_" + (i + 1)] = s.Values[i];
                 rows.Add(row);
             }

@@ -16,8 +16,8 @@ namespace Dalsaza.system.Server
         #region URLs
         // The GAME_SERVER_URL setting (e.g. the loopback server stand-in) overrides the address.
         public static readonly string url_Main = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://scores.example/";
-        public static readonly string url_Guest = "http://203.0.113.10:8011/auth/guest/signin";
-        public static readonly string url_SendScore = "http://203.0.113.10:8011/games/score";
+        public static readonly string url_Guest = "https://203.0.113.10:8011/auth/guest/signin";
+        public static readonly string url_SendScore = "https://203.0.113.10:8011/games/score";
         public static readonly string url_Register = "https://portal.example/api/user/register";
         public static readonly string url_Activity = "https://portal.example/api/gameanalytic/activity";
         public static readonly string url_GameAnalytic = "https://portal.example/api/gameanalytic/multi";

@@ -245,6 +245,9 @@ namespace Dalsaza.system.Server
         {
             leage = FindLeage(_highScore);
             score = _highScore;
+            // A score outside every league has no table to ask for.
+            if (leage == null)
+                return;
             StartCoroutine(leadeBord(_type));
         }
 
@@ -252,8 +255,6 @@ namespace Dalsaza.system.Server
         {
             loading_Panel.SetActive(true);
             Get get = new Get();
-            // FindLeage can return null, and then leage.name throws here before any request goes
-            // out.
             yield return get.Send(GameCenter.url_Main + string.Format(url_LeaderBord,SpecialData.GameID,countplayer,_type,leage.name),GameCenter.key);
             RootLeaderBord _data = JsonConvert.DeserializeObject<RootLeaderBord>(get.result);
             // On a failed status the old rows stay on screen; the loading panel is still hidden.

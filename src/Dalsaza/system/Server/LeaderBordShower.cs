@@ -17,11 +17,7 @@ namespace Dalsaza.system.Server
         #region Functions
         public void Show(LeaderBord.LeagueLeaderBord _user,int _rank){
             gameObject.SetActive(true);
-            // The name is written only when the user data is an empty string; null or any other
-            // value leaves the pooled row's old name.
-            if(_user.user.data == string.Empty){
-                name_txt.text = _user.user.username;
-            }
+            name_txt.text = _user.user.username;
             score_txt.text = _user.score_1.ToString();
             rank_txt.text = _rank.ToString();
         }
