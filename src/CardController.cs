@@ -165,9 +165,10 @@ public class CardController : StateBase
             for (int i = 0, len = posibilties.Length; i < len && index == -1; i++)
             {
                 random -= (int)(posibilties[i].value * 100);
-                // Because the test is <= 0, a roll of 0 always picks the first tier. If every
-                // weight truncates to 0, the range is empty and the index stays -1.
-                if (random <= 0)
+                // The roll picks the tier whose cumulative weight first goes past it, so a tier
+                // gets as many rolls as its weight. If every weight truncates to 0, the range is
+                // empty and the index stays -1.
+                if (random < 0)
                     index = i;
             }
 

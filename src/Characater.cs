@@ -265,7 +265,7 @@ public class Characater : Hp
             }
             else
             {
-                gameObject.layer = LayerMask.NameToLayer("EnemyRange");
+                gameObject.layer = LayerMask.NameToLayer("FriendRange");
             }
             body.color = friendClr;
         }

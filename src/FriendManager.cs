@@ -185,8 +185,8 @@ public class FriendManager : SpawnCharacter
 
     void UpdateShowerEnergy()
     {
-        // Passes raw seconds, not the 0 to 1 fraction that CalculateEnergy passes.
-        GameManager.level.HUD.ShowPlayerEnergy(cashTime, nowPower);
+        // Passes the same 0 to 1 fraction that CalculateEnergy passes.
+        GameManager.level.HUD.ShowPlayerEnergy(cashTime / timeFillPower, nowPower);
     }
     public void UpdateMaker()
     {

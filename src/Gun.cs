@@ -163,7 +163,7 @@ public class Gun : MonoBehaviour
     public void SubmitDamage()
     {
         // The target may have died or moved off during the animation; if so the strike is dropped.
-        if (!ChekTarget)
+        if (!(isMerge ? ChekTargetMerge : ChekTarget))
         {
             return;
         }
@@ -185,9 +185,9 @@ public class Gun : MonoBehaviour
     {
         if (area)
         {
-            // Area melee always searches the level's enemy list, facing the direction from
-            // GetArrow; the buffer is cleared afterwards so hits aren't counted twice.
-            targets.AddRange(GameManager.level.enemy.FindNearTargetsFront(transform.position, range, GetArrow()));
+            // Area melee searches the other side's list, facing the direction from GetArrow; the
+            // buffer is cleared afterwards so hits aren't counted twice.
+            targets.AddRange((isEnemy ? (SpawnCharacter)GameManager.level.friend : GameManager.level.enemy).FindNearTargetsFront(transform.position, range, GetArrow()));
             for (int i = 0, len = targets.Count; i < len; i++)
             {
                 targets[i].Damage(damage, isEnemy, isMerge);
@@ -281,7 +281,7 @@ public class Gun : MonoBehaviour
         get
         {
             // Only horizontal distance matters here, so a target far above or below but close in x
-            // is still in range; merge mode uses true 2D distance.
+            // is still in range; merge mode uses true 2D distance (ChekTargetMerge).
             return target != null && target.nowHp > 0 && target.GetState() && System.MathF.Abs(target.transform.position.x - transform.position.x) < range;
         }
     }

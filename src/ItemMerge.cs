@@ -110,8 +110,8 @@ public class ItemMerge : MonoBehaviour, ObjectPoolInterface, MergeManager.Clicka
             selectObj.SetActive(false);
             return;
         }
-        // Highlights items whose damage equals the dragged item's damage.
-        if (_item.characater.gun.damage == this.characater.gun.damage)
+        // Highlights items of the dragged item's type, the ones it merges with.
+        if (_item.characater.Name == this.characater.Name)
             selectObj.SetActive(true);
         else
             selectObj.SetActive(false);

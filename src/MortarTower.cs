@@ -79,9 +79,7 @@ public class MortarTower : MonoBehaviour
                 }
                 break;
         }
-        // Uses fixedDeltaTime inside LateUpdate, so the reload length depends on frame rate, not
-        // on wall-clock time.
-        timer -= Time.fixedDeltaTime;
+        timer -= Time.deltaTime;
     }
 
     private bool AllowFire()

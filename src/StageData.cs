@@ -51,8 +51,7 @@ public class StageData : ScriptableObject
     [Header("-> Soldier")]
     public Soldier[] soldiers;
     /// <summary>
-    /// cashSol points at the shared serialized entry, not a copy. The scaling below changes the
-    /// asset itself.
+    /// cashSol points at the shared serialized entry; an enemy gets a scaled copy of it.
     /// </summary>
     Soldier cashSol;
     public virtual void Init()
@@ -74,11 +73,12 @@ public class StageData : ScriptableObject
 
         }
 
-        // Scaling applies only to enemies. Because it multiplies the stored values, each call
-        // builds on the last. Example: timeline index 4 multiplies damage and hp by 2.2 and price
-        // by 3.3 on every call.
+        // Scaling applies only to enemies, on a copy, so the asset keeps its values. Example:
+        // timeline index 4 multiplies damage and hp by 2.2 and price by 3.3.
         if (_isenemy)
         {
+            cashSol = new Soldier { prefab = cashSol.prefab, powerNeeded = cashSol.powerNeeded, damage = cashSol.damage, killCoin = cashSol.killCoin, hp = cashSol.hp,
+                price = new CurrencyManager.CurrencyNeeded { type = cashSol.price.type, count = cashSol.price.count } };
             // At index 3 the factor is 1.1 * 1 = 1.1. At index 2 only the price changes, by 1.1.
             if(GameManager.timeLine.indexTimeLine.value >= 3)
             {

@@ -231,8 +231,9 @@ public class Upgrade : StateBase
     }
     public void NextTimeLine()
     {
-        // Spends the current stage's evolve price without a ChekCount check; the button is gated
-        // only by endWave == 1.
+        // Like Evolve, spends the current stage's evolve price only if ChekCount passes.
+        if (!CurrencyManager.Instance.ChekCount(timeLine.nowStage.evolve, true))
+            return;
         CurrencyManager.Instance.UseCurrency((int)timeLine.nowStage.evolve.type, timeLine.nowStage.evolve.nowValue, "NextTimeLine", timeLine.nowStage.name);
 				// The event is sent before NextTimeLine, so it carries the timeline being left.
 				GameAnalyticsSDK.GameAnalytics.NewDesignEvent("EndTimeLine:" + timeLine.indexTimeLine.value);

@@ -152,8 +152,16 @@ namespace Tests
         [Fact]
         public void Last_stage_after_the_last_wave_travels_to_the_next_timeline()
         {
-            var game = Game.Seeded(new { Data = Game.Blob("[{\"key\":\"Stage_0\",\"value\":\"1\"},{\"key\":\"EndWave_0__1\",\"value\":\"1\"}]") });
-            var s = Run(game, "click Battle_btn", "click Upgrade_btn", "click Upgrade.evolation_btn", "click Upgrade.nextTimeline_btn", "wait 2");
+            // On the last stage with its last wave won, holding this many thousand coins.
+            static Game LastStage(string coins) => Game.Seeded(new { Data = Game.Blob("[{\"key\":\"Stage_0\",\"value\":\"1\"},{\"key\":\"EndWave_0__1\",\"value\":\"1\"}]"),
+                currencyMantissa_Coin = coins, currencyExponen_Coin = "3" });
+            string[] travel = { "click Battle_btn", "click Upgrade_btn", "click Upgrade.evolation_btn", "click Upgrade.nextTimeline_btn", "wait 2" };
+            var game = LastStage("0.999");      // below the evolve price of 1000: nothing paid, no travel
+            Assert.Contains("text Coin_counter.shower_Txt: 999", Run(game, travel));
+            Assert.Contains("text StageInfo_2.name_txt: T01 S02", Run(game, "click Upgrade.showInfo_btn"));
+            game.Dispose();
+            game = LastStage("1.2");
+            var s = Run(game, travel);
             Assert.Contains("text Coin_counter.shower_Txt: 0", s);     // pays the balance
             for (int i = 0; i < 2; i++)      // there and after a restart
             {
