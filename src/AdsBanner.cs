@@ -57,6 +57,9 @@ public class AdsBanner : MonoBehaviour
         Tapsell.Mediation.Tapsell.RequestNativeAd(ZoneID, adId =>
         {
             Debug.Log("onNativeAd Request Success");
+            // A new ad replaces the one shown before, which is destroyed first.
+            if (_adId != null)
+                Tapsell.Mediation.Tapsell.DestroyNativeAd(_adId);
             _adId = adId;
             ShowBannerNative(adId);
 

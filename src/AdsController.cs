@@ -77,7 +77,7 @@ public class AdsController : Singleton<AdsController>
                 }, () =>
                 {
                     Debug.Log("onRewardedAd rewarded");
-                    adsUnit.Success();
+                    _adsUnit.Success();
                     GameAnalytics.NewAdEvent(GAAdAction.RewardReceived, GAAdType.RewardedVideo, "Adivery", _adsUnit.tapsellUnitId);
 
                 });

@@ -60,9 +60,9 @@ public class AdsUnit : MonoBehaviour
         Shower_txt.text = "???";
         if (saveDay)
         {
-            // Only the day of the month is stored; a missing value reads -1 and forces a reset.
+            // The day is stored as a day number; a missing value reads -1 and forces a reset.
             // The count resets whenever the stored day differs from today's.
-            if (Data.instance.GetInt("Day"+ name, -1) != System.DateTime.Now.Day)
+            if (Data.instance.GetInt("Day"+ name, -1) != (System.DateTime.Now.Date - System.DateTime.MinValue).Days)
             {
                 CountShow = 0;
             }
@@ -127,7 +127,7 @@ public class AdsUnit : MonoBehaviour
         if (saveDay)
         {
             // The day is stamped on every reward so a new day resets the count in Awake.
-            Data.instance.SetInt("Day" + name, System.DateTime.Now.Day);
+            Data.instance.SetInt("Day" + name, (System.DateTime.Now.Date - System.DateTime.MinValue).Days);
         }
         GameAnalytics.NewDesignEvent("Video:" + name+"_" + GameManager.state);
     }

@@ -74,9 +74,8 @@ public class DailyMission : StateBase
         // The stored list is read before the day check, so it is also read on a new day, where it
         // goes unused.
         var save = JsonConvert.DeserializeObject<List<Item>>(Data.instance.GetString("DailyMissions", JsonConvert.SerializeObject(new List<Item>())));
-        // The check compares only the day of the month. A save from the 5th of one month is reused
-        // on the 5th of the next.
-        if (Data.instance.GetInt("Day_DailyMission", -10) == DateTime.Now.Day)
+        // The day is stored as a day number, so only the same date reuses the save.
+        if (Data.instance.GetInt("Day_DailyMission", -10) == (DateTime.Now.Date - DateTime.MinValue).Days)
         {
             missionSelected.AddRange(save);
             if (missionSelected.Count > 0)
@@ -107,7 +106,7 @@ public class DailyMission : StateBase
 
             }
           
-            Data.instance.SetInt("Day_DailyMission", DateTime.Now.Day);
+            Data.instance.SetInt("Day_DailyMission", (DateTime.Now.Date - DateTime.MinValue).Days);
             readyReward = false;
         }
         // Both branches save, so the daily list reaches the store even when it was just rolled.

@@ -11,11 +11,11 @@ public class DailyMissionData : ScriptableObject
     public Default title;
     public ObscuredBool addStage = false;
     /// <summary>
-    /// The goal grows with the current stage index. Example: defaultValue 10 at stage 3 gives 13.
-    /// The value is fixed when the mission is drawn.
+    /// With addStage the goal grows with the current stage index. Example: defaultValue 10 at
+    /// stage 3 gives 13. The value is fixed when the mission is drawn.
     /// </summary>
     public ObscuredInt GetValue()
     {
-        return defaultValue + (int)(float)GameManager.timeLine.now.indexStage.value;
+        return defaultValue + (addStage ? (int)(float)GameManager.timeLine.now.indexStage.value : 0);
     }
 }

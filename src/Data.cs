@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -100,18 +101,17 @@ public class Data : MonoBehaviour
     {
         index = Find(_key);
         if (index == -1)
-            instance.Params.Add(new StringClass { key = _key, value = _Value.ToString() });
+            instance.Params.Add(new StringClass { key = _key, value = _Value.ToString(CultureInfo.InvariantCulture) });
         else
-            instance.Params[index].value = _Value.ToString();
+            instance.Params[index].value = _Value.ToString(CultureInfo.InvariantCulture);
     }
     public float GetFloat(string _key, float _DefaultValue = 0f)
     {
         index = Find(_key);
         if (index == -1)
             return _DefaultValue;
-        // float.Parse uses the current culture, the same as ToString in SetFloat. A save moved
-        // between locales can fail to parse.
-        return float.Parse(instance.Params[index].value);
+        // Written and read in the invariant culture, so a save reads the same under any locale.
+        return float.Parse(instance.Params[index].value, CultureInfo.InvariantCulture);
     }
 
     [ContextMenu("Load Test")]

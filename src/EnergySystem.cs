@@ -76,6 +76,8 @@ public class EnergySystem : MonoBehaviour
                     AddHp(1, true);
                 timeCash = timeFillHeart;
             }
+            // The elapsed time is now counted: a second Init before the next Save credits nothing.
+            Save();
         }
         UpdateShower();
     }

@@ -43,4 +43,8 @@ public class GaAbTest : MonoBehaviour
     {
         upgrader.data = datas[PlayerPrefs.GetInt("MergeIndexPrice", 0)];
     }
+    private void OnDestroy()
+    {
+        GameAnalyticsSDK.GameAnalytics.OnRemoteConfigsUpdatedEvent -= InitGa;
+    }
 }

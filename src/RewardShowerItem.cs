@@ -73,8 +73,7 @@ public class RewardShowerItem : MonoBehaviour, ObjectPoolInterface
 
     private void Move()
     {
-        // Advances by fixedDeltaTime in LateUpdate, so speed depends on frame rate.
-        cash += Time.fixedDeltaTime;
+        cash += Time.deltaTime;
         switch (state)
         {
             case 0:

@@ -100,7 +100,7 @@ namespace Tests
         [Fact]
         public void Spawning_and_defeating_finish_missions_and_destroying_the_enemy_base_wins_the_next_wave()
         {
-            var game = Seed(new { Tutorial = 1, Day_DailyMission = DateTime.Now.Day },
+            var game = Seed(new { Tutorial = 1, Day_DailyMission = (DateTime.Now.Date - DateTime.MinValue).Days },
                 new { DailyMissions = Missions(("Spawn_FirtsSoldier", 7, 8), ("Defeat_Enemy", 9, 10), ("Spawn_Units", 0, 15)) });
             game.Do("click Battle_btn");
             Assert.Contains("text DailyMissionShower.name_txt: Spawn_FirtsSoldier 7/8", Lines(game));

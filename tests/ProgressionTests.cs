@@ -85,7 +85,7 @@ namespace Tests
             Assert.Contains("text Energy_counter.shower_Txt: 15", Run(game, "click MergePanel.play_btn", "wait 2", "click MergePanel.back_btn", "wait 3"));
             Assert.Contains("text Energy_counter.shower_Txt: 16", Run(game, "wait 60"));
             game = RestartLater(game, "Time", 150);        // 2.5 periods away
-            Assert.Contains("text Energy_counter.shower_Txt: 18", Run(game, "wait 3"));
+            Assert.Contains("text Energy_counter.shower_Txt: 18", Run(game, "resume", "wait 3"));   // focus on start counts them once
             var s = Run(game, "click EnergySystem.openPanel", "click EnergyPage.fill_btn", "wait 3");
             Assert.Contains("text Energy_counter.shower_Txt: 20", s);
             Assert.Contains("text Gem_counter.shower_Txt: 30", s);
@@ -131,6 +131,16 @@ namespace Tests
             game = RestartLater(game, "OldTimeSpiner", 601);     // the wait ran out while closed
             Assert.Contains("text Spiner_btn.timer_txt: آماده", Run(game, "wait 1"));
             game.Dispose();
+
+            // Only the last package (Coin_1000) has a chance: it is the prize.
+            game = new Game();
+            var wheel = game.Type("UnityEngine.Object").GetMethod("FindObjectOfType").MakeGenericMethod(game.Type("Dalsaza.system.Spiner.Spiner")).Invoke(null, new object[] { true });
+            var packages = (Array)wheel.GetType().GetField("packages").GetValue(wheel);
+            for (int i = 0; i < packages.Length; i++)
+                packages.GetValue(i).GetType().GetField("Chance").SetValue(packages.GetValue(i), i == packages.Length - 1 ? 1 : 0);
+            Run(game, "click Spiner_btn.spiner_btn", "click Spiner.spin_btn", "wait 15");
+            Assert.Equal(1500, game.Currency("Coin"));
+            game.Dispose();
         }
 
         [Fact]
@@ -146,6 +156,11 @@ namespace Tests
             game = game.Restart();
             Assert.Contains("text AchievementUI.poolUi.prefab.value_txt: 25/10", game.Screen);
             Assert.Equal(0, game.Errors);
+            game.Dispose();
+
+            // The last level claimed: more progress readies no reward.
+            game = Game.Seeded(new { Achivment_Achivment_Test_01 = "{\"now\":100,\"level\":3,\"finish\":true,\"readyReward\":false}" });
+            Assert.Contains("button AchievementUI.poolUi.prefab.giveReward_btn (off)", Run(game, "click Achivment_btn"));
             game.Dispose();
         }
 

@@ -132,6 +132,7 @@ namespace BreakInfinity
         public static BigDouble Abs(BigDouble value) => Raw(Math.Abs(value.value), value.exponent);
 
         public static BigDouble Round(BigDouble value) => value.Small ? new BigDouble(Math.Round(value.value)) : value.exponent > 0 ? value : default;
+        public static BigDouble Ceiling(BigDouble value) => value.Small ? new BigDouble(Math.Ceiling(value.value)) : value.exponent > 0 ? value : value.value > 0 ? 1 : default;
 
         public static BigDouble Pow(BigDouble value, double power)
         {

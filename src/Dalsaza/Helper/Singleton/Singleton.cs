@@ -49,14 +49,15 @@ namespace Dalsaza.Helper.Singleton
         }
 
         /// <summary>
-        /// Clears the reference but leaves Init set, so later access returns null rather than
-        /// searching again.
+        /// Clears the reference and Init, so the next instance to wake, or the next access, takes
+        /// its place.
         /// </summary>
         protected void OnDestroy()
         {
             if (instance == this)
             {
                 instance = null;
+                Init = false;
             }
         }
     }

@@ -76,10 +76,11 @@ namespace Dalsaza.Tool.Timer
             DateTime newDate = JsonConvert.DeserializeObject<DateTime>(Data.instance.GetString("OldTime" + name, ""));
             TimeSpan difference = oldDate - newDate;
             // Whole periods missed run in one callback. With period 60 and 150 s elapsed it fires
-            // with 2 and 30 s remain.
+            // with 2 and 30 s remain; the saved time keeps the 30 s already passed.
             if ((int)(difference.TotalSeconds / period) > 0)
             {
                 RunFunction((int)(difference.TotalSeconds / period));
+                Save((int)difference.TotalSeconds % period);
             }
             // % binds before the subtraction, so remaining time is period minus the leftover
             // seconds.
@@ -95,6 +96,7 @@ namespace Dalsaza.Tool.Timer
             if ((int)(difference.TotalSeconds / period) > 0)
             {
                 RunFunction((int)(difference.TotalSeconds / period));
+                Save((int)difference.TotalSeconds % period);
             }
             timeRemind = period - (int)difference.TotalSeconds % period;
         }
@@ -118,9 +120,12 @@ namespace Dalsaza.Tool.Timer
             a_EndTimer(_int);
             Save();
         }
-        public void Save()
+        /// <summary>
+        /// Saves now, less the seconds of the current period that have already passed.
+        /// </summary>
+        public void Save(int _passed = 0)
         {
-            Data.instance.SetString("OldTime" + name, JsonConvert.SerializeObject(DateTime.Now));
+            Data.instance.SetString("OldTime" + name, JsonConvert.SerializeObject(DateTime.Now.AddSeconds(-_passed)));
         }
         public string TimeRemindStr
         {

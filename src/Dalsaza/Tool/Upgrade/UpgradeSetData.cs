@@ -63,7 +63,7 @@ namespace Dalsaza.Tool.Upgrade
 
                     if (roundUp)
                     {
-                        return BigDouble.Round(a * BigDouble.Pow(b, _index + pivotIndex));
+                        return BigDouble.Ceiling(a * BigDouble.Pow(b, _index + pivotIndex));
                     }
                     else
                     {
@@ -75,7 +75,7 @@ namespace Dalsaza.Tool.Upgrade
                 {
                     if (roundUp)
                     {
-                        return BigDouble.Round(a + b * (_index + pivotIndex));
+                        return BigDouble.Ceiling(a + b * (_index + pivotIndex));
                     }
                     else
                     {

@@ -68,7 +68,7 @@ namespace Dalsaza.Tool.Upgrade
         }
         public void UpdateBtn(BreakInfinity.BigDouble _value)
         {
-            upgrade_btn.interactable = CurrencyManager.Instance.ChekCount(data.nowLevel.price);
+            upgrade_btn.interactable = !data.max && CurrencyManager.Instance.ChekCount(data.nowLevel.price);
         }
 
         void Upgrade()

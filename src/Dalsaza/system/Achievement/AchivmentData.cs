@@ -63,8 +63,9 @@ namespace Dalsaza.system.Achievement
         public bool Use()
         {
             now++;
-            // Progress is not reset between levels, so surplus counts towards the next goal.
-            readyReward = now >= nowLevel.value;
+            // Progress is not reset between levels, so surplus counts towards the next goal. A
+            // finished achievement has no reward left.
+            readyReward = !finish && now >= nowLevel.value;
             if (shower != null)
                 shower.UpdateData();
             return readyReward;
@@ -73,7 +74,7 @@ namespace Dalsaza.system.Achievement
         public bool Use(ObscuredInt _value)
         {
             now = now + _value;
-            readyReward = now >= nowLevel.value;
+            readyReward = !finish && now >= nowLevel.value;
             if (shower != null)
                 shower.UpdateData();
             return readyReward;
@@ -97,6 +98,7 @@ namespace Dalsaza.system.Achievement
                 else
                 {
                     level++;
+                    readyReward = now >= nowLevel.value;
                 }
 
                 Save();

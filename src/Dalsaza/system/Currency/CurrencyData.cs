@@ -156,7 +156,7 @@ namespace Dalsaza.system.Currency
             }
             public int GetValueInt()
             {
-                return (int)(Mathf.Pow(10, (int)nowCount.Exponent) * nowCount.Mantissa);
+                return nowCount.ToInt();
             }
             public Transform LastShower
             {

@@ -32,6 +32,7 @@ namespace Dalsaza.system.Currency
 
         public void Show(string _var)
         {
+            gameObject.SetActive(true);
             count_Txt.text = _var;
             icon_img.enabled = false;
         }

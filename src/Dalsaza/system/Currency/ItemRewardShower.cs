@@ -42,8 +42,8 @@ namespace Dalsaza.system.Currency
             item = _item;
             gameObject.SetActive(true);
 
-            target1.x = _startPos.x + (target2 - target1).x * UnityEngine.Random.Range(zarib.x, zarib.y);
-            target1.y = _startPos.y + (target2 - target1).y * UnityEngine.Random.Range(zarib.x, zarib.y);
+            target1.x = _startPos.x + (target2 - _startPos).x * UnityEngine.Random.Range(zarib.x, zarib.y);
+            target1.y = _startPos.y + (target2 - _startPos).y * UnityEngine.Random.Range(zarib.x, zarib.y);
 
             firstTarget = true;
 

@@ -233,6 +233,8 @@ namespace Dalsaza.system.Shop
                     {
                         GameAnalytics.NewBusinessEvent("Purchuse : ", (int)items[i].price, "Id : ", purchase.ProductId, "Rial");
                         AddReward(items[i], "IAP", purchase.ProductId);
+                        // Set up again, so a one-time tile hides now that its reward is in.
+                        items[i].Init(rialIcon);
                         GameAnalytics.NewBusinessEvent("USD", (int)items[i].price, "Coin Pack", purchase.ProductId, "Game Play");
 
                         print(items[i].name + "_" + items[i].reward[0].nowValue.ToString());

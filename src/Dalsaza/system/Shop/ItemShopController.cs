@@ -47,7 +47,7 @@ namespace Dalsaza.system.Shop
             bestselling.SetActive(_item.Bestselling);
             iconMoney_img.sprite = _iconMoney;
             // A one-time item is hidden once its prerequisite is already owned, both when the tile
-            // is set up and right after a purchase.
+            // is set up (again when a store purchase is paid) and right after a purchase.
             if(one_time_purchase && prerequisite.Available){
                 gameObject.SetActive(false);
             }

@@ -147,10 +147,10 @@ namespace Dalsaza.system.Spiner
             {
                 chance += packages[i].Chance;
             }
-            // Weighted pick: a roll in [0,total) is reduced by each Chance until it is no longer
-            // positive. With chances 10,10,10 a roll of 15 picks index 1. A roll of 0 always gives
-            // index 0.
-            chance = Random.Range(0, chance);
+            // Weighted pick: a roll in [1,total] is reduced by each Chance until it is no longer
+            // positive, so each package gets as many rolls as its Chance. With chances 10,10,10 a
+            // roll of 15 picks index 1.
+            chance = Random.Range(1, chance + 1);
             index = 0;
             for (int i = 0; i < length; i++)
             {
