@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
@@ -19,6 +20,8 @@ namespace Tests
         [Fact]
         public void Progress_is_kept_over_a_restart()
         {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");     // saved under a comma locale, read under another
             var game = new Game();
             game.Do("click Tut_Start.next_btn");
             game.Do("type SubmitUserName.userName_If Ali");
@@ -36,6 +39,8 @@ namespace Tests
             game.Do("wait 8");
             var before = game.Screen;
             Assert.Matches(@"text EnergyTimer\.timer_txt: \d\d:\d\d", before);
+            game.Do("quit");
+            CultureInfo.CurrentCulture = culture;
             game = game.Restart();
             var after = game.Screen;
             Assert.Equal(6, Counters(after).Length);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using GameAnalyticsSDK;
@@ -61,16 +62,17 @@ namespace Dalsaza.system.Currency
                 }
                 else
                 {
-                    double mantissa = double.Parse(Data.instance.GetString("currencyMantissa_" + name, ""));
-                    long exponent = long.Parse(Data.instance.GetString("currencyExponen_" + name, ""));
+                    double mantissa = double.Parse(Data.instance.GetString("currencyMantissa_" + name, ""), CultureInfo.InvariantCulture);
+                    long exponent = long.Parse(Data.instance.GetString("currencyExponen_" + name, ""), CultureInfo.InvariantCulture);
 
                     nowCount = new BigDouble(mantissa, exponent);
                 }
             }
             public void Save()
             {
-                Data.instance.SetString("currencyMantissa_" + name, nowCount.Mantissa.ToString());
-                Data.instance.SetString("currencyExponen_" + name, nowCount.Exponent.ToString());
+                // Written and read in the invariant culture, so a save reads the same under any locale.
+                Data.instance.SetString("currencyMantissa_" + name, nowCount.Mantissa.ToString(CultureInfo.InvariantCulture));
+                Data.instance.SetString("currencyExponen_" + name, nowCount.Exponent.ToString(CultureInfo.InvariantCulture));
             }
 
             public void UseCurrency(BigDouble _count, string _category, string _item)
