@@ -79,8 +79,7 @@ namespace Dalsaza.Tool.Timer
             // with 2 and 30 s remain; the saved time keeps the 30 s already passed.
             if ((int)(difference.TotalSeconds / period) > 0)
             {
-                RunFunction((int)(difference.TotalSeconds / period));
-                Save((int)difference.TotalSeconds % period);
+                RunFunction((int)(difference.TotalSeconds / period), (int)difference.TotalSeconds % period);
             }
             // % binds before the subtraction, so remaining time is period minus the leftover
             // seconds.
@@ -95,8 +94,7 @@ namespace Dalsaza.Tool.Timer
             TimeSpan difference = oldDate - newDate;
             if ((int)(difference.TotalSeconds / period) > 0)
             {
-                RunFunction((int)(difference.TotalSeconds / period));
-                Save((int)difference.TotalSeconds % period);
+                RunFunction((int)(difference.TotalSeconds / period), (int)difference.TotalSeconds % period);
             }
             timeRemind = period - (int)difference.TotalSeconds % period;
         }
@@ -112,17 +110,14 @@ namespace Dalsaza.Tool.Timer
             }
         }
         /// <summary>
-        /// The time is saved after each callback, so the next offline count starts from this
-        /// moment.
+        /// The time is saved after each callback, less the seconds of the current period already
+        /// passed, so the next offline count starts from the end of the last whole period.
         /// </summary>
-        public void RunFunction(int _int)
+        public void RunFunction(int _int, int _passed = 0)
         {
             a_EndTimer(_int);
-            Save();
+            Save(_passed);
         }
-        /// <summary>
-        /// Saves now, less the seconds of the current period that have already passed.
-        /// </summary>
         public void Save(int _passed = 0)
         {
             Data.instance.SetString("OldTime" + name, JsonConvert.SerializeObject(DateTime.Now.AddSeconds(-_passed)));
