@@ -40,8 +40,9 @@ namespace Tests
             var before = game.Screen;
             Assert.Matches(@"text EnergyTimer\.timer_txt: \d\d:\d\d", before);
             game.Do("quit");
+            game.Dispose();
             CultureInfo.CurrentCulture = culture;
-            game = game.Restart();
+            game = new Game(game.Folder);
             var after = game.Screen;
             Assert.Equal(6, Counters(after).Length);
             Assert.Equal(Counters(before), Counters(after));
