@@ -382,13 +382,12 @@ namespace UnityEngine
                     return list;
             }
             var type = v.GetType();
-            if (type.IsPrimitive || type.IsEnum) return v;
-            if (type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false))
+            if (type.IsValueType) return v;
+            if (type.IsDefined(typeof(SerializableAttribute), false))
             {
                 if (map.TryGetValue(v, out var done)) return done;
-                var copy = type.IsValueType ? v : Activator.CreateInstance(type, true);
-                if (!type.IsValueType) map[v] = copy;
-                if (type.IsValueType) return v;
+                var copy = Activator.CreateInstance(type, true);
+                map[v] = copy;
                 CopyFields(v, copy, map);
                 return copy;
             }
