@@ -70,7 +70,7 @@ public class EnemyManager : SpawnCharacter
         hp = data.hp;
         // From the fourth timeline index on, base hp is multiplied by 1.1 × (index − 2). Example:
         // index 4 gives 2.2 times.
-        int index = (int)((float)GameManager.timeLine.indexTimeLine.value);
+        int index = (int)GameManager.timeLine.indexTimeLine.value;
         if(index >= 3)
         {
             hp *= (BigDouble)(1.1f * (index - 2));

@@ -82,13 +82,13 @@ public class StageData : ScriptableObject
             // At index 3 the factor is 1.1 * 1 = 1.1. At index 2 only the price changes, by 1.1.
             if(GameManager.timeLine.indexTimeLine.value >= 3)
             {
-                cashSol.damage *= 1.1f* ((int)(float)GameManager.timeLine.indexTimeLine.value-2);
-                cashSol.hp *= 1.1f * ((int)(float)GameManager.timeLine.indexTimeLine.value - 2);
+                cashSol.damage *= 1.1f* ((int)GameManager.timeLine.indexTimeLine.value-2);
+                cashSol.hp *= 1.1f * ((int)GameManager.timeLine.indexTimeLine.value - 2);
 
             }
             if (GameManager.timeLine.indexTimeLine.value >= 2)
             {
-                cashSol.price.count *= 1.1f * ((int)(float)GameManager.timeLine.indexTimeLine.value - 1);
+                cashSol.price.count *= 1.1f * ((int)GameManager.timeLine.indexTimeLine.value - 1);
             }
         }
           

@@ -18,16 +18,16 @@ public class TimeLine : ScriptableObject
     /// indexStage also indexes waves in lastWave, so both arrays must be at least as long as the
     /// stage count.
     /// </summary>
-    public StageData nowStage { get => stages[(int)indexStage.GetInt]; }
+    public StageData nowStage { get => stages[indexStage.GetInt]; }
     /// <summary>
     /// nextStage is out of range when Max is true.
     /// </summary>
-    public StageData nextStage { get => stages[(int)indexStage.GetInt + 1]; }
+    public StageData nextStage { get => stages[indexStage.GetInt + 1]; }
     public Number.SaveNumber indexStage;
     public WaveEnemy[] waves;
 
 
-    public WaveEnemy lastWave { get => waves[(int)indexStage.GetInt]; }
+    public WaveEnemy lastWave { get => waves[indexStage.GetInt]; }
     public WaveEnemy nowWave { get => waves[selecetedWave]; }
     public WaveEnemy nextWave { get => waves[selecetedWave+1]; } 
 
@@ -64,7 +64,7 @@ public class TimeLine : ScriptableObject
         indexStage.Init("Stage_" + GameManager.timeLine.indexTimeLine.value);
         indexWave.Init("Wave_" + GameManager.timeLine.saveString);
         // The view starts at the highest saved wave.
-        selecetedWave = (int)indexWave.GetInt;
+        selecetedWave = indexWave.GetInt;
         Debug.Log("--------------->" + selecetedWave);
        
     }
