@@ -250,9 +250,7 @@ public class LevelManager : StateBase
         // called.
         rewardShower.Show(typeReward.GetSprite, _startPos, Camera.main.ScreenToWorldPoint(GameManager.level.HUD.money_txt.transform.position), () =>
         {
-            BigDouble newValue = _value;
-
-            totalReward += newValue;
+            totalReward += _value;
             GameManager.level.HUD.ShowMoney(totalReward);
 
         });

@@ -1136,8 +1136,7 @@ public class MergeManager : StateBase
         rewardShower.Show(typeReward.GetSprite, _startPos,
                 Camera.main.ScreenToWorldPoint(GameManager.level.HUD.money_txt.transform.position), () =>
                 {
-                    var cashV = _value;
-                    totalReward = totalReward + cashV;
+                    totalReward = totalReward + _value;
 
                     panel.ShowMoney(totalReward);
                 });

@@ -75,8 +75,7 @@ public class MortarBullet : Bulllet
 
     private float FindDegree(Vector2 _start, Vector2 _target)
     {
-        float value = Mathf.Atan2(_target.y - _start.y, _target.x - _start.x) * 180f / Mathf.PI;
-        return value;
+        return Mathf.Atan2(_target.y - _start.y, _target.x - _start.x) * 180f / Mathf.PI;
     }
 
     private void Damage()
