@@ -389,7 +389,7 @@ public class MergeManager : StateBase
 
         level.LoadDataEnemy();
 
-        for (int i = 0, c1 = level.sol_01.soldiers.Count; i < c1; i++)
+        for (int i = 0, c = level.sol_01.soldiers.Count; i < c; i++)
         {
             MakeEnemy(new MergeDataEnemy.Soldier()
             {
@@ -398,7 +398,7 @@ public class MergeManager : StateBase
             });
         }
 
-        for (int i = 0, c1 = level.sol_02.soldiers.Count; i < c1; i++)
+        for (int i = 0, c = level.sol_02.soldiers.Count; i < c; i++)
         {
             MakeEnemy(new MergeDataEnemy.Soldier()
             {
@@ -407,7 +407,7 @@ public class MergeManager : StateBase
             });
         }
 
-        for (int i = 0, c1 = level.sol_03.soldiers.Count; i < c1; i++)
+        for (int i = 0, c = level.sol_03.soldiers.Count; i < c; i++)
         {
             MakeEnemy(new MergeDataEnemy.Soldier()
             {
@@ -657,7 +657,7 @@ public class MergeManager : StateBase
 
         int indexCash;
         float distanceCash = 10000;
-        float cash2;
+        float distance;
 
         /// <summary>
         /// Returns the nearest character, or null when there are none. A distance of 10000 or more
@@ -669,11 +669,11 @@ public class MergeManager : StateBase
             distanceCash = 10000;
             for (int i = 0; i < count; i++)
             {
-                cash2 = Vector2.Distance(_pos, characaters[i].transform.position);
-                if (cash2 < distanceCash)
+                distance = Vector2.Distance(_pos, characaters[i].transform.position);
+                if (distance < distanceCash)
                 {
                     indexCash = i;
-                    distanceCash = cash2;
+                    distanceCash = distance;
                 }
             }
 

@@ -88,7 +88,7 @@ public class SpawnCharacter : Hp
         }
     }
     int indexCash = -1;
-    float cash2;
+    float distance;
     /// <summary>
     /// Returns the closest live unit, or finalTarget when it is closer than all of them; null only
     /// when there are no units and no finalTarget.
@@ -100,11 +100,11 @@ public class SpawnCharacter : Hp
         // Loops to count, not alives.Count, so count must stay equal to the list size.
         for (int i = 0; i < count; i++)
         {
-            cash2 = Vector2.Distance(_pos, alives[i].transform.position);
-            if (cash2 < distanceCash)
+            distance = Vector2.Distance(_pos, alives[i].transform.position);
+            if (distance < distanceCash)
             {
                 indexCash = i;
-                distanceCash = cash2;
+                distanceCash = distance;
             }
         }
         // With no units, distanceCash stays at 10000, so finalTarget wins whenever it is nearer
