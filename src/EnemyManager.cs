@@ -207,7 +207,7 @@ public class EnemyManager : SpawnCharacter
 
     void UpdateShower()
     {
-        GameManager.level.HUD.ShowEnergyEnergy(alive);
+        GameManager.level.HUD.ShowCountEnemy(alive);
     }
 
     public void End()

@@ -160,7 +160,7 @@ public class HudController : StateBase
         showMax = true;
     }
 
-    public void ShowEnergyEnergy(int _value)
+    public void ShowCountEnemy(int _value)
     {
         countEnemy_txt.text = _value.ToString("N0");
     }

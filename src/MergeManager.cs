@@ -149,7 +149,7 @@ public class MergeManager : StateBase
         level.DeleteGame();
 
         // Sum of all category chances, used as the exclusive upper bound of the roll in
-        // GetRandomEnemy. Four categories at the default 25 give 100.
+        // GetRandomSoldier. Four categories at the default 25 give 100.
         sumChance = 0;
         for (int i = 0; i < category.Length; i++)
         {
@@ -457,7 +457,7 @@ public class MergeManager : StateBase
             {
                 x = UnityEngine.Random.Range(limitXPlayer.x, limitXPlayer.y),
                 y = UnityEngine.Random.Range(limitYPlayer.x, limitYPlayer.y)
-            }, GetRandomEnemy, false);
+            }, GetRandomSoldier, false);
 
             price.Use("Merge", "MakeItem");
 
@@ -483,12 +483,12 @@ public class MergeManager : StateBase
         }
     }
     /// <summary>
-    /// Returns the item to spawn for a new friendly soldier, despite the "Enemy" in its name. When
+    /// Returns the item to spawn for a new friendly soldier. When
     /// exactly one friend exists, it always returns the first item of category 1. Otherwise it
     /// rolls a weighted category. For example, with chances 25/25/25/25 and rnd = 60, the loop
     /// subtracts until rnd drops below 0, which selects index 2.
     /// </summary>
-    public MergeSoldierData GetRandomEnemy
+    public MergeSoldierData GetRandomSoldier
     {
         get
         {
