@@ -149,7 +149,7 @@ public class MergeManager : StateBase
         level.DeleteGame();
 
         // Sum of all category chances, used as the exclusive upper bound of the roll in
-        // GetRandomEnemy. Four categories at the default 25 give 100.
+        // GetRandomSoldier. Four categories at the default 25 give 100.
         sumChance = 0;
         for (int i = 0; i < category.Length; i++)
         {
@@ -389,7 +389,7 @@ public class MergeManager : StateBase
 
         level.LoadDataEnemy();
 
-        for (int i = 0, c1 = level.sol_01.soldiers.Count; i < c1; i++)
+        for (int i = 0, c = level.sol_01.soldiers.Count; i < c; i++)
         {
             MakeEnemy(new MergeDataEnemy.Soldier()
             {
@@ -398,7 +398,7 @@ public class MergeManager : StateBase
             });
         }
 
-        for (int i = 0, c1 = level.sol_02.soldiers.Count; i < c1; i++)
+        for (int i = 0, c = level.sol_02.soldiers.Count; i < c; i++)
         {
             MakeEnemy(new MergeDataEnemy.Soldier()
             {
@@ -407,7 +407,7 @@ public class MergeManager : StateBase
             });
         }
 
-        for (int i = 0, c1 = level.sol_03.soldiers.Count; i < c1; i++)
+        for (int i = 0, c = level.sol_03.soldiers.Count; i < c; i++)
         {
             MakeEnemy(new MergeDataEnemy.Soldier()
             {
@@ -457,7 +457,7 @@ public class MergeManager : StateBase
             {
                 x = UnityEngine.Random.Range(limitXPlayer.x, limitXPlayer.y),
                 y = UnityEngine.Random.Range(limitYPlayer.x, limitYPlayer.y)
-            }, GetRandomEnemy, false);
+            }, GetRandomSoldier, false);
 
             price.Use("Merge", "MakeItem");
 
@@ -483,12 +483,12 @@ public class MergeManager : StateBase
         }
     }
     /// <summary>
-    /// Returns the item to spawn for a new friendly soldier, despite the "Enemy" in its name. When
+    /// Returns the item to spawn for a new friendly soldier. When
     /// exactly one friend exists, it always returns the first item of category 1. Otherwise it
     /// rolls a weighted category. For example, with chances 25/25/25/25 and rnd = 60, the loop
     /// subtracts until rnd drops below 0, which selects index 2.
     /// </summary>
-    public MergeSoldierData GetRandomEnemy
+    public MergeSoldierData GetRandomSoldier
     {
         get
         {
@@ -657,7 +657,7 @@ public class MergeManager : StateBase
 
         int indexCash;
         float distanceCash = 10000;
-        float cash2;
+        float distance;
 
         /// <summary>
         /// Returns the nearest character, or null when there are none. A distance of 10000 or more
@@ -669,11 +669,11 @@ public class MergeManager : StateBase
             distanceCash = 10000;
             for (int i = 0; i < count; i++)
             {
-                cash2 = Vector2.Distance(_pos, characaters[i].transform.position);
-                if (cash2 < distanceCash)
+                distance = Vector2.Distance(_pos, characaters[i].transform.position);
+                if (distance < distanceCash)
                 {
                     indexCash = i;
-                    distanceCash = cash2;
+                    distanceCash = distance;
                 }
             }
 
@@ -1136,8 +1136,7 @@ public class MergeManager : StateBase
         rewardShower.Show(typeReward.GetSprite, _startPos,
                 Camera.main.ScreenToWorldPoint(GameManager.level.HUD.money_txt.transform.position), () =>
                 {
-                    var cashV = _value;
-                    totalReward = totalReward + cashV;
+                    totalReward = totalReward + _value;
 
                     panel.ShowMoney(totalReward);
                 });
