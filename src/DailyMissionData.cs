@@ -16,6 +16,6 @@ public class DailyMissionData : ScriptableObject
     /// </summary>
     public ObscuredInt GetValue()
     {
-        return defaultValue + (addStage ? (int)(float)GameManager.timeLine.now.indexStage.value : 0);
+        return defaultValue + (addStage ? (int)GameManager.timeLine.now.indexStage.value : 0);
     }
 }

@@ -17,7 +17,7 @@ public class EnergySystem : MonoBehaviour
     /// The setter adds the assigned value to the stored currency rather than replacing it, and
     /// assigning 0 does nothing.
     /// </summary>
-    public ObscuredInt nowHp { get => (int)CurrencyManager.Instance.GetCurrency(type).GetValueInt(); set
+    public ObscuredInt nowHp { get => CurrencyManager.Instance.GetCurrency(type).GetValueInt(); set
         {   
             if (value == 0)
                 return;
@@ -132,9 +132,9 @@ public class EnergySystem : MonoBehaviour
     {
         print(_value);
         // With clamping, it adds only up to capacity; for example, at 3 of 5, adding 4 adds 2.
-        if (_clamp && ((int)CurrencyManager.Instance.GetCurrency(type).GetValueInt() + _value >= capecity))
+        if (_clamp && (CurrencyManager.Instance.GetCurrency(type).GetValueInt() + _value >= capecity))
         {
-            CurrencyManager.Instance.AddCurrency(type, capecity - (int)CurrencyManager.Instance.GetCurrency(type).GetValueInt(), "Energy", "Add");
+            CurrencyManager.Instance.AddCurrency(type, capecity - CurrencyManager.Instance.GetCurrency(type).GetValueInt(), "Energy", "Add");
         }
         else
             CurrencyManager.Instance.AddCurrency(type, _value, "Energy", "Add");

@@ -242,12 +242,12 @@ public class LeaderBord : StateBase
     {
         // Adds 2 to 19 cups, clamped to the league max (or the input when it is past the max), so
         // the value never goes below the input.
-        return (int)Mathf.Clamp(_number + UnityEngine.Random.Range(2, 20), _number, Math.Max(_number, leages[indexLeage].maxCup));
+        return Mathf.Clamp(_number + UnityEngine.Random.Range(2, 20), _number, Math.Max(_number, leages[indexLeage].maxCup));
     }
     private int RandomDownCupByLimit(int _number)
     {
         // Subtracts 2 to 19 cups, never below zero.
-        return (int)Mathf.Clamp(_number - UnityEngine.Random.Range(2, 20), 0, _number);
+        return Mathf.Clamp(_number - UnityEngine.Random.Range(2, 20), 0, _number);
     }
 
     /// <summary>
