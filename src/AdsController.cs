@@ -182,8 +182,8 @@ public class AdsController : Singleton<AdsController>
     {
         if (_result != string.Empty)
         {
-            var a = JsonConvert.DeserializeObject<ResultClass>(_result);
-            if (a.done)
+            var result = JsonConvert.DeserializeObject<ResultClass>(_result);
+            if (result.done)
             {
                 adsUnit.Success();
             }
