@@ -6,7 +6,7 @@ using BreakInfinity;
 /// BigDouble display helpers: a clamped int, and the short form with the suffixes of
 /// GameManager.format (1234 gives "1.23K"); past the last suffix it prints "1.23e45".
 /// </summary>
-public static class bigdouble
+public static class BigDoubleExtensions
 {
     public static int ToInt(this BigDouble _value)
     {
