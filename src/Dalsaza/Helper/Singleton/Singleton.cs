@@ -16,7 +16,7 @@ namespace Dalsaza.Helper.Singleton
                 // later access returns null without searching again.
                 if (!Init)
                 {
-                    instance = FindFirstObjectByType<T>() as T;
+                    instance = FindFirstObjectByType<T>();
                     Init = true;
                 }
                 return instance;

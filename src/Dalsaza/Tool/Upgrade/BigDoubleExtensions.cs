@@ -27,7 +27,7 @@ public static class BigDoubleExtensions
 
     static string Format(BigDouble _value, bool _int)
     {
-        long exponent = (long)_value.Exponent;
+        long exponent = _value.Exponent;
         if (exponent < 3)
         {
             double small = _value.ToDouble();
