@@ -70,11 +70,11 @@ namespace Dalsaza.Tool.Timer
         public void Init(Action<int> _a_EndTime)
         {
             a_EndTimer = _a_EndTime;
-            DateTime oldDate = System.DateTime.Now;
+            DateTime newDate = System.DateTime.Now;
             if (Data.instance.GetString("OldTime" + name, "") == string.Empty)
                 Save();
-            DateTime newDate = JsonConvert.DeserializeObject<DateTime>(Data.instance.GetString("OldTime" + name, ""));
-            TimeSpan difference = oldDate - newDate;
+            DateTime oldDate = JsonConvert.DeserializeObject<DateTime>(Data.instance.GetString("OldTime" + name, ""));
+            TimeSpan difference = newDate - oldDate;
             // Whole periods missed run in one callback. With period 60 and 150 s elapsed it fires
             // with 2 and 30 s remain; the saved time keeps the 30 s already passed.
             if ((int)(difference.TotalSeconds / period) > 0)
@@ -88,10 +88,10 @@ namespace Dalsaza.Tool.Timer
         }
         public void Difference()
         {
-            DateTime oldDate = DateTime.Now;
+            DateTime newDate = DateTime.Now;
             // Reads PlayerPrefs directly, unlike Init and Save, which use Data.instance.
-            DateTime newDate = JsonConvert.DeserializeObject<DateTime>(PlayerPrefs.GetString("OldTime" + name, JsonConvert.SerializeObject(DateTime.Now)));
-            TimeSpan difference = oldDate - newDate;
+            DateTime oldDate = JsonConvert.DeserializeObject<DateTime>(PlayerPrefs.GetString("OldTime" + name, JsonConvert.SerializeObject(DateTime.Now)));
+            TimeSpan difference = newDate - oldDate;
             if ((int)(difference.TotalSeconds / period) > 0)
             {
                 RunFunction((int)(difference.TotalSeconds / period), (int)difference.TotalSeconds % period);
@@ -113,9 +113,9 @@ namespace Dalsaza.Tool.Timer
         /// The time is saved after each callback, less the seconds of the current period already
         /// passed, so the next offline count starts from the end of the last whole period.
         /// </summary>
-        public void RunFunction(int _int, int _passed = 0)
+        public void RunFunction(int _count, int _passed = 0)
         {
-            a_EndTimer(_int);
+            a_EndTimer(_count);
             Save(_passed);
         }
         public void Save(int _passed = 0)
