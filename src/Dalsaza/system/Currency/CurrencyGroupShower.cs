@@ -20,7 +20,7 @@ namespace Dalsaza.system.Currency
         public void Show(CurrencyManager.CurrencyNeeded[] _currencies)
         {
             pool.HideAll();
-            for (int i = 0, tol = _currencies.Length; i < tol; i++)
+            for (int i = 0, len = _currencies.Length; i < len; i++)
             {
                 if (_currencies[i].count != 0)
                 {

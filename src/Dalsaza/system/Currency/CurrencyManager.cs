@@ -221,9 +221,9 @@ namespace Dalsaza.system.Currency
             }
         }
 
-        public void AddCurrency(int _name, int _count, string _category, string _item)
+        public void AddCurrency(int _index, int _count, string _category, string _item)
         {
-            data.currencies[_name].AddCurrency(_count, _category, _item);
+            data.currencies[_index].AddCurrency(_count, _category, _item);
         }
 
         public void AddCurrency(CurrencyName _name,int _value, string _category, string _item)
@@ -231,9 +231,9 @@ namespace Dalsaza.system.Currency
             data.currencies[(int)_name.type].AddCurrency(_value, _category, _item);
         }
 
-        public void AddCurrency(CurrencyNeeded _name, string _category, string _item)
+        public void AddCurrency(CurrencyNeeded _needed, string _category, string _item)
         {
-            data.currencies[(int)_name.type].AddCurrency(_name.count, _category, _item);
+            data.currencies[(int)_needed.type].AddCurrency(_needed.count, _category, _item);
         }
         #endregion
 
