@@ -115,7 +115,7 @@ namespace Dalsaza.Tool.Upgrade
         {
             Data.instance.SetInt(KeyIndex, index);
         }
-        public void OnLock()
+        public void Unlock()
         {
             Debug.Log("----------< Unlock  " + name);
             allowUpgrade = true;

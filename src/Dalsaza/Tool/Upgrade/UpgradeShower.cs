@@ -66,7 +66,7 @@ namespace Dalsaza.Tool.Upgrade
         [ContextMenu("Unlock")]
         public void Unlock()
         {
-            data.OnLock();
+            data.Unlock();
         }
     }
 }
