@@ -102,7 +102,7 @@ public class GameManager : StateBase
         GameAnalytics.Initialize();
         // The handler is attached after Initialize, so an initialisation callback raised
         // synchronously inside Initialize would not reach it.
-        GameAnalytics.onInitialize += MyOnRemoteConfigsUpdateFunction;
+        GameAnalytics.onInitialize += OnGameAnalyticsInitialize;
 
         if (!Application.isEditor)
         {
@@ -111,7 +111,7 @@ public class GameManager : StateBase
         }
 
     }
-    void MyOnRemoteConfigsUpdateFunction(object sender, bool e)
+    void OnGameAnalyticsInitialize(object sender, bool e)
     {
         Debug.Log("--------GAAAAAAAA");
         Debug.Log(sender.ToString()+"________" + e.ToString());
